@@ -1,0 +1,11 @@
+namespace evberia.ClientManager.ClientEngineNet
+{
+	using System;
+
+	public class StopThreadException : Exception
+	{
+		public StopThreadException()
+		{
+		}
+	}
+}

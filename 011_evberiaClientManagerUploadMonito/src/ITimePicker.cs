@@ -1,0 +1,7 @@
+namespace evberia.ClientManager.UploadMonitor
+{
+	public interface ITimePicker
+	{
+		void SelectDateTimeDlg();
+	}
+}

@@ -1,0 +1,34 @@
+using evberia.ClientManager.LicenseManager.TerminalServiceClient;
+using ProfileLibraryNet;
+
+namespace evberia.ClientManager.LicenseManager
+{
+	class LicenseManagerController
+	{
+		#region Singleton
+
+		private static readonly LicenseManagerController instance = new LicenseManagerController();
+
+		protected LicenseManagerController()
+		{
+			tsClient = new TerminalService();
+		}
+
+		public static LicenseManagerController Instance
+		{
+			get
+			{
+				return instance;
+			}
+		}
+
+		#endregion
+
+		#region Fields
+
+		public TerminalProfile TerminalProfile { get; set; }
+
+		private TerminalService tsClient;
+		#endregion
+	}
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System.Collections;
+using evberia.ClientManager.DataAccess.Business.Entities;
+using evberia.ClientManager.DataAccess.MsSqlBroker;
+
+namespace evberia.ClientManager.DataAccess.Business.Managers
+{
+	public class MappedPackageManager
+	{
+		public IList<Package> GetMasterPackagesByMappedPackage(int package_id)
+		{
+			DbManager.ExecuteQuery<MappedPackage>(DbRequests.CmdGetPackages(package_id));
+			return null;
+		
+		}
+	}
+}
