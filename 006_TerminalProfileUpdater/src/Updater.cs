@@ -14,13 +14,13 @@ namespace TerminalProfileUpdater {
 
         private string TerminalProfileFile {
             get {
-                return Path.Combine(this.EvberiaCommonFolder, @"evberia client service\TerminalProfile.xml");
+                return Path.Combine(this.EvberiaCommonFolder, Path.Combine("evberia client service", "TerminalProfile.xml"));
             }
         }
 
         private string BillingLogFolder {
             get {
-                return Path.Combine(this.EvberiaCommonFolder, @"evberia player 9\Logs");
+                return Path.Combine(this.EvberiaCommonFolder, Path.Combine("evberia player 9", "Logs"));
             }
         }
 

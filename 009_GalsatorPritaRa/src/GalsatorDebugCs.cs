@@ -28,6 +28,7 @@ namespace Galsator.PritaRa
 
             try
             {
+                Directory.CreateDirectory(Path.GetDirectoryName(galsatorLogFilePath));
                 File.AppendAllText(galsatorLogFilePath, logInput);
             }
             catch (Exception ex)
