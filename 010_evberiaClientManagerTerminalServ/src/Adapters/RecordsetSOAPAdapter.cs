@@ -41,7 +41,8 @@ namespace evberia.ClientManager.TerminalService.Adapters
 			{
 				if(s.State == ObjectStateEnum.adStateOpen)
 					s.Close();
-				Marshal.ReleaseComObject(s);
+				if(Marshal.IsComObject(s))
+					Marshal.ReleaseComObject(s);
 			}
 		}
 
@@ -68,7 +69,8 @@ namespace evberia.ClientManager.TerminalService.Adapters
 			{
 				if(ss.State == ObjectStateEnum.adStateOpen)
 					ss.Close();
-				Marshal.ReleaseComObject(ss);
+				if(Marshal.IsComObject(ss))
+					Marshal.ReleaseComObject(ss);
 			}
 		}
 	}
