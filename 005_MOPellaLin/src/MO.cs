@@ -173,12 +173,12 @@ namespace MO.PellaLin
             using (TickerContr ticker = new TickerContr())
             {
                 ticker.axTicker.FileName = thumbFile;
-                ticker.axTicker.DIRECTION = textobj.Direction;
+                ticker.axTicker.DIRECTION = (TickerLib.DIRECTION)(int)textobj.Direction;
                 ticker.axTicker.PaddingBottom = ticker.axTicker.PaddingLeft = ticker.axTicker.PaddingRight = ticker.axTicker.PaddingTop = 0;
 
                 ticker.axTicker.Repeatable = false;
                 ticker.axTicker.VerticalAlign = TickerLib.VALIGN.VALIGN_MIDDLE;
-                ticker.axTicker.SPEED = textobj.Speed;
+                ticker.axTicker.SPEED = (TickerLib.SPEED)(int)textobj.Speed;
                 ticker.axTicker.TickerBackColor = textobj.BckgrColor.ToArgb();
                 ticker.axTicker.Bounds = new Rectangle(0,0,size.Width,size.Height);
                 ticker.axTicker.Show();

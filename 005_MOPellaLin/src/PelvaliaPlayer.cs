@@ -66,9 +66,10 @@ public class PelvaliaPlayer : BaseMediaTypePlayer
                 addin = MediaObjectManager.GetAddin(PellaLinAddin.PellaLinMediaType);
 
             TextObjectWrapper textObject = new TextObjectWrapper(this.mediaObject);
+            player.axTicker.FileName = this.mediaObject.MediaFile.SatelliteFiles[0];
             player.axTicker.DIRECTION = (TickerLib.DIRECTION)(int)textObject.Direction;
             player.axTicker.Repeatable = false;
-            player.axTicker.SPEED = textObject.Speed;
+            player.axTicker.SPEED = (TickerLib.SPEED)(int)textObject.Speed;
             player.axTicker.TickerBackColor = textObject.BckgrColor.ToArgb();
             player.axTicker.VerticalAlign = (TickerLib.VALIGN)(int)textObject.VAlign;
            
