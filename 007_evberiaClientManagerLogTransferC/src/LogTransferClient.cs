@@ -5,9 +5,9 @@ using System.Net;
 using System.Threading;
 using System.Runtime.InteropServices;
 
-using evberia.ClientManager.ClientLibraryNet;
+using ClientLibraryNet;
 using LogTransferService = ixnobex.ClientManager.LogTransferClient.LogTransferService;
-using evberia.ClientManager.ProfileLibraryNet;
+using ProfileLibraryNet;
 
 using iTechSoftware.ITLogLib2;
 
