@@ -487,7 +487,7 @@ namespace evberia.ClientManager.ClientEngineNet
 			{
 				return ( package != null ) ? 
 					package.GetKeyContentType() : 
-					ContentType.None;
+					ContentType.NONE;
 			}
 		}
 

@@ -233,7 +233,7 @@ namespace evberia.ClientManager.ClientEngineNet
             Helpers.CreateAttribute (xmlDoc, TagNames.KeyUnit, KeyUnit, parentNode);
             Helpers.CreateAttribute (xmlDoc, TagNames.CustomerID, CustomerID, parentNode);
             Helpers.CreateAttribute (xmlDoc, TagNames.Name, Name, parentNode);
-            Helpers.CreateAttribute (xmlDoc, TagNames.Status, parentNode);
+            Helpers.CreateAttribute (xmlDoc, TagNames.Status, Status, parentNode);
             XmlNode itemNode;
             foreach (ClientUnit unit in this)
             {

@@ -262,7 +262,7 @@ namespace evberia.ClientManager.ContentRepository
       XmlSerializer.Helpers.CreateAttribute(xmlDoc, TagNames.KeyUnit, KeyUnit, parentNode);
       XmlSerializer.Helpers.CreateAttribute(xmlDoc, TagNames.CustomerID, CustomerID, parentNode);
       XmlSerializer.Helpers.CreateAttribute(xmlDoc, TagNames.Name, Name, parentNode);
-      XmlSerializer.Helpers.CreateAttribute(xmlDoc, TagNames.Status, parentNode);
+      XmlSerializer.Helpers.CreateAttribute(xmlDoc, TagNames.Status, Status, parentNode);
       foreach (ScenarioUnit scenario in this)
       {
         var node = XmlSerializer.Helpers.CreateElement(xmlDoc, TagNames.ScenarioUnit, parentNode);
@@ -283,6 +283,7 @@ namespace evberia.ClientManager.ContentRepository
       KeyUnit = node.Attributes[TagNames.KeyUnit].Value;
       Name = node.Attributes[TagNames.Name].Value;
       CustomerID = Convert.ToInt32(node.Attributes[TagNames.CustomerID].Value);
+      Status = node.Attributes[TagNames.Status]?.Value;
 
       var nodes = node.SelectNodes(TagNames.ScenarioUnit);
       if (nodes != null)

@@ -13,7 +13,7 @@ namespace evberia.ClientManager.ContentRepository
 {
     public partial class RepositoryController
     {
-        private string _Root = string.Empty;
+        private string _Root = System.Configuration.ConfigurationManager.AppSettings["ContentRepository"] ?? @"c:\Repository";
  
 
 		public RepositoryController()
@@ -32,7 +32,7 @@ namespace evberia.ClientManager.ContentRepository
 					if (hkLocalMachine!= null)
 					{
 						//Get path for Repository
-						_Root = hkLocalMachine.GetValue("ContentRepository").ToString();
+						_Root = hkLocalMachine.GetValue("ContentRepository", _Root).ToString();
 					}
 				}
 				catch
@@ -160,7 +160,7 @@ namespace evberia.ClientManager.ContentRepository
 				{
 					ContentPackage prevPackage = packages[packages.Count-1];
 					ContentUnit prevUnit = prevPackage.Item(unit.Name);
-					unitVersion = prevUnit.Version;
+					if (prevUnit != null) unitVersion = prevUnit.Version;
 				}
 
 				string dest = string.Format("{0}.zip,{1}", unit.Name, unit.Version);
@@ -360,7 +360,7 @@ namespace evberia.ClientManager.ContentRepository
 						{
 							string fileName = entry.FileName;
                             if (fileName.StartsWith(@"\"))
-                                fileName = entry.FileName.Substring(1);
+                                fileName = entry.FileName.Substring(1).Replace('\\', Path.DirectorySeparatorChar);
 							
 							string src = Path.Combine(diffolder, fileName);
 							string dest = Path.Combine(unitfolder, fileName);
@@ -379,14 +379,14 @@ namespace evberia.ClientManager.ContentRepository
 						{
 							string fileName = entry.FileName;
                             if (fileName.StartsWith(@"\"))
-                                fileName = entry.FileName.Substring(1);
+                                fileName = entry.FileName.Substring(1).Replace('\\', Path.DirectorySeparatorChar);
 
 							string dest = Path.Combine(unitfolder, fileName);
 							FileDelete(dest);
 
 							string dir = Path.GetDirectoryName(dest);
 							string[] files = Directory.GetFiles(dir);
-							if (files.Length == 0)
+							if (files.Length == 0 && Directory.GetDirectories(dir).Length == 0)
 								DeleteDirectory(dir);
 						}
 						break;

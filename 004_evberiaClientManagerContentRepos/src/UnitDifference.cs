@@ -175,7 +175,7 @@ namespace evberia.ClientManager.ContentRepository
                int    indexOfRootPath  = filePathGlobal.IndexOf(rootPath.ToLower());        
                if (indexOfRootPath!=-1 && rootPath.Length<filePathGlobal.Length)                                     
                {
-                  filePathLocal = filePathGlobal.Substring(rootPath.Length);         
+                  filePathLocal = filePathGlobal.Substring(rootPath.Length).Replace('/', '\\');         
                }
 
                hashFilesGlobal.Add(filePathLocal, files[index]);

@@ -46,7 +46,7 @@ namespace evberia.ClientManager.ContentRepository
          {                                      // from '\' char, but File.DirectoryName does not
             path = path.Substring(1, ai.FullName.Length-1);
          }
-         path              = System.IO.Path.Combine(@"\", path);
+         path              = @"\" + path;
          _EntryName        = path.Replace("/", "\\");
 
          _FileTime         = ai.LastWriteTime;
@@ -100,7 +100,7 @@ namespace evberia.ClientManager.ContentRepository
          EntryName = node.SelectSingleNode(TagNames.EntryName).InnerText;
          FileName = node.SelectSingleNode(TagNames.FileName).InnerText;
          DirectoryName = node.SelectSingleNode(TagNames.DirectoryName).InnerText;
-         FileSize = XmlSerializer.Helpers.GetNodeValueAsInt(node.SelectSingleNode(TagNames.FileSize), 0);
+         FileSize = Convert.ToInt64(node.SelectSingleNode(TagNames.FileSize).InnerText);
          FileTime = XmlSerializer.Helpers.GetNodeValueAsDateTime(node.SelectSingleNode(TagNames.FileTime), FileTime);
          Directory =  XmlSerializer.Helpers.GetNodeValueAsInt(node.SelectSingleNode(TagNames.Directory), 0) > 0 ? true : false;
       }

@@ -58,12 +58,14 @@ namespace evberia.ClientManager.ContentRepository.Tasks
             int size = 65536;
             int offset = 0;
             var downloadInformation = DownloadUnitPart(offset, size);
+            if (!downloadInformation.Result) throw new Exception(downloadInformation.Message);
             while (downloadInformation.Size > 0)
             {
                   fs.Write(downloadInformation.Buffer, 0, downloadInformation.Size);
                offset += downloadInformation.Size;
-               this.UnitPartDownloaded(this, new UnitPartDownloadedEventArgs(downloadInformation.Size));
+               this.UnitPartDownloaded?.Invoke(this, new UnitPartDownloadedEventArgs(downloadInformation.Size));
                downloadInformation = DownloadUnitPart(offset, size);
+               if (!downloadInformation.Result) throw new Exception(downloadInformation.Message);
             }
             fs.Close();
          }

@@ -31,6 +31,35 @@ namespace evberia.ClientManager.ContentRepository.Views
 
         public void SelectTimePickerDlg()
         {
+            using (Form dlg = new Form())
+            {
+                DateTimePicker picker = new DateTimePicker();
+                picker.Format = dateTimePicker1.Format;
+                picker.CustomFormat = dateTimePicker1.CustomFormat;
+                picker.Value = dateTimePicker1.Value;
+                picker.Dock = DockStyle.Top;
+                Button ok = new Button();
+                ok.Text = "OK";
+                ok.DialogResult = DialogResult.OK;
+                ok.Dock = DockStyle.Bottom;
+                dlg.Controls.Add(picker);
+                dlg.Controls.Add(ok);
+                dlg.AcceptButton = ok;
+                dlg.FormBorderStyle = FormBorderStyle.FixedDialog;
+                dlg.StartPosition = FormStartPosition.CenterScreen;
+                dlg.ClientSize = new Size(208, picker.Height + ok.Height);
+                dlg.MinimizeBox = dlg.MaximizeBox = false;
+                if (dlg.ShowDialog() == DialogResult.OK)
+                    dateTimePicker1.Value = picker.Value;
+            }
+        }
+
+        /// <summary>
+        /// The chosen date and time
+        /// </summary>
+        public DateTime Value
+        {
+            get { return dateTimePicker1.Value; }
         }
 
         /// <summary> 
