@@ -26,7 +26,7 @@ namespace evberia.ClientManager.RemoteAccess
 			}
 			if(command == null || command.Length == 0)
 			{
-				throw new	ArgumentException("Password can't be empty");
+				throw new	ArgumentException("Command can't be empty");
 			}
 
 			m_TerminalID = terminalID;
@@ -53,8 +53,8 @@ namespace evberia.ClientManager.RemoteAccess
 							if(nws.CanRead)
 							{
 								buff = new byte[100];
-								nws.Read(buff, 0, buff.Length);
-								OnChangeState("Received state: " + Encoding.ASCII.GetString(buff), false);
+								int n = nws.Read(buff, 0, buff.Length);
+								OnChangeState("Received state: " + Encoding.ASCII.GetString(buff, 0, n), false);
 							}	
 						}
 						OnChangeState("Disconnecting...", false);

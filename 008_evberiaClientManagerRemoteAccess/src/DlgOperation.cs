@@ -103,7 +103,8 @@ namespace evberia.ClientManager.RemoteAccess
 			// imgList
 			// 
 			this.imgList.ImageSize = new System.Drawing.Size(10, 10);
-			this.imgList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imgList.ImageStream")));
+			this.imgList.Images.Add(new System.Drawing.Bitmap(10, 10));
+			this.imgList.Images.Add(new System.Drawing.Bitmap(10, 10));
 			this.imgList.TransparentColor = System.Drawing.Color.Transparent;
 			// 
 			// DlgOperation

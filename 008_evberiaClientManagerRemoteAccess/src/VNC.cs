@@ -48,7 +48,7 @@ namespace evberia.ClientManager.RemoteAccess
 				string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 				if(path.ToLower().EndsWith("debug")) // Application runs under Visual Studio
 				{
-					path = Path.Combine(path, @"..\..\..\..\");
+					path = Path.Combine(path, @"..\..\..\");
 				}
 
 				path = Path.Combine(path, VNC_VIEWER);
