@@ -15,8 +15,9 @@ namespace Examples
             {
                 case "updater": return Updater(rest);
                 case "debug": return Debug(rest);
+                case "remote": return Remote(rest);
             }
-            Console.Error.WriteLine("usage: examples.exe updater <startPath> | debug <message>");
+            Console.Error.WriteLine("usage: examples.exe updater <startPath> | debug <message> | remote send|vnc <host> <port> <command|password>");
             return 2;
         }
 
@@ -31,6 +32,19 @@ namespace Examples
         static int Debug(string[] args)
         {
             Galsator.PritaRa.GalsatorDebugCs.GalsatorDebug(string.Join(" ", args));
+            return 0;
+        }
+
+        // what the admin page does with the remote-access control: a command to the terminal, or a VNC
+        // session; the call returns at once and the program ends when its dialog is closed
+        static int Remote(string[] args)
+        {
+            var remote = new evberia.ClientManager.RemoteAccess.RemoteAccess();
+            Console.WriteLine("RemoteAccess " + remote.Version);
+            if (args[0] == "send")
+                remote.SendCommand("T1", args[1], int.Parse(args[2]), args[3]);
+            else
+                remote.StartVNC("T1", args[1], int.Parse(args[2]), args[3]);
             return 0;
         }
     }
