@@ -183,7 +183,7 @@ namespace evberia.ClientManager.ContentRepository
                if (unitFiles.Contains(filePathLocal))
                {
                   UnitFileEntry archiveFileEntry = unitFiles.GetAt(filePathLocal);
-                  FileInfo      fileInfo = new FileInfo(filePathGlobal);
+                  FileInfo      fileInfo = new FileInfo((string)files[index]);
                   // if the file on the file system has a newer time or a different size than the one in the archive then the file has changed
                   if (!CompareFileTimes(fileInfo.LastWriteTime, archiveFileEntry.FileTime) || fileInfo.Length!=archiveFileEntry.FileSize)
                   {

@@ -103,13 +103,13 @@ namespace evberia.ClientManager.UploadMonitor
                     throw new Exception("Undefined result return ed from server");
                 }
 
-                ShowProgress((int)results.UnitLength / packageSize, Position, "");
+                ShowProgress((int)(results.UnitLength / packageSize), Position, "");
 
                 while (true)
                 {
                     MonitorUpload.threadControl.CheckState();
                     Position = Position + 1;
-                    ShowProgress((int)results.UnitLength / packageSize, Position, null);
+                    ShowProgress((int)(results.UnitLength / packageSize), Position, null);
                     if (results.Size <= 0)
                         break;
                     fs.Write(results.Buffer, 0, results.Size);

@@ -3,5 +3,6 @@ namespace evberia.ClientManager.UploadMonitor
 	public interface ITimePicker
 	{
 		void SelectDateTimeDlg();
+		System.DateTime GetDateTime();
 	}
 }

@@ -26,6 +26,11 @@ namespace evberia.ClientManager.UploadMonitor
 		{
 			this._TimePicker.SelectTimePickerDlg();
 		}
+
+		public DateTime GetDateTime()
+		{
+			return this._TimePicker.Value;
+		}
 		#endregion		
 		#region IObjectSafety impl
 		int IObjectSafety.GetInterfaceSafetyOptions(ref Guid riid, out int pdwSupportedOptions, out int pdwEnabledOptions)

@@ -7,12 +7,7 @@ using ComponentAce.Compression.ZipForge;
 
 
 using evberia.ClientManager.ContentRepository;
-using evberia.ClientManager.ContentRepository.Tools;
-using evberia.ClientManager.ContentRepository.Contents;
 using evberia.ClientManager.ContentRepository.Adapters;
-using evberia.ClientManager.ContentRepository.Exceptions;
-using evberia.ClientManager.ContentRepository.UploadContent;
-using evberia.ClientManager.ContentRepository.Reports;
 using evberia.ClientManager.ContentRepository.FileServiceNet;
 		
 namespace evberia.ClientManager.UploadMonitor
@@ -309,7 +304,7 @@ namespace evberia.ClientManager.UploadMonitor
 						if(!this.CompareFileTimes(fileInfo.LastWriteTime, unitEntry.FileTime)
 							|| fileInfo.Length != unitEntry.FileSize)
 						{
-							diff.Add(new UnitDifferenceEntry(fileName, UnitDifferenceEntry.Operation.Update));
+							diff.Add(new UnitDifferenceEntry(fileName, UnitDifferenceEntry.Operation.Replace));
 						}
 						else
 						{
@@ -318,7 +313,7 @@ namespace evberia.ClientManager.UploadMonitor
 					}
 					else
 					{
-						diff.Add(new UnitDifferenceEntry(fileName, UnitDifferenceEntry.Operation.Add));
+						diff.Add(new UnitDifferenceEntry(fileName, UnitDifferenceEntry.Operation.Insert));
 					}
 				}
 

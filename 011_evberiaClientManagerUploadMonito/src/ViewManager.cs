@@ -1,7 +1,6 @@
 using System;
 
 using System.Runtime.InteropServices;
-using evberia.ClientManager.ContentRepository.Contents;
 
 namespace evberia.ClientManager.UploadMonitor
 {

@@ -77,6 +77,7 @@ namespace evberia.ClientManager.ContentRepository.Views
 		/// </summary>
 		public void SelectFileDlg()
 		{
+			_OpenFileDialog.Filter = "All files (*.*)|*.*";
 			if (_OpenFileDialog.ShowDialog() == DialogResult.OK)
 			{
 				FilePath = _OpenFileDialog.FileName;
