@@ -6,7 +6,8 @@ using System.Windows.Forms;
 using System.IO;
 
 using evberia.ClientManager.ContentRepository;
-using evberia.ClientManager.ClientEngineNet.XML;
+using evberia.ClientManager.ContentRepository.Utils.XML;
+using FileServiceNet = evberia.ClientManager.ContentRepository.FileServiceNet;
 using ClientLibraryNet;
 using ProfileLibraryNet;
 using iTechSoftware.ITLogLib2;

@@ -77,6 +77,11 @@ namespace evberia.ClientManager.ClientEngineNet
             get { return instance.adapter; }
         }
 
+        public static string ErrorSource
+        {
+            get { return Globals.ErrorSource; }
+        }
+
         #region public Methods
         public void Initialize (IntPtr parentWindowHandle, string applicationDir, string dataDir, int customerID, string terminalID, 
                             TerminalProfile profile, ErrorLogObject errorLog)
@@ -150,17 +155,17 @@ namespace evberia.ClientManager.ClientEngineNet
 
                 if (!playbackContent.CheckFiles())
                 {
-                    playbackContent.Deinstall();
-                    playbackContent = ClientContent.CreateEmptyContent(); 
-                    playbackContent.SetPlayState(DateTime.Now);
-                    Save();
-                    ReplyContentStateEx(playbackContent.Package, ReplyContent.Playing, true);
-
                     ITLogLib.QuickLog("ClientEngineNet", "Control",
                         "Remove inconsistent playback content: " + playbackContent.PackageName + ", Version: " + playbackContent.PackageVersion);
 
                     LogError(ErrorType.etError, Globals.ErrorSource, 0,
                         "Remove inconsistent content package: " + playbackContent.PackageName + ", version: " + playbackContent.PackageVersion);
+
+                    playbackContent.Deinstall();
+                    playbackContent = ClientContent.CreateEmptyContent(); 
+                    playbackContent.SetPlayState(DateTime.Now);
+                    Save();
+                    ReplyContentStateEx(playbackContent.Package, ReplyContent.Playing, true);
                 }
             
                 ITLogLib.QuickLog("ClientEngineNet", "Control",
@@ -528,12 +533,14 @@ namespace evberia.ClientManager.ClientEngineNet
                 if ( result == null)
                 {
                     CheckAvailableContentResultEx[] retval = ClientEngine.Adapter.CheckAvailableContentEx(request);
-                    result = new CheckAvailableContentResultEx2[2];
+                    result = new CheckAvailableContentResultEx2[retval.Length];
 
                     int i = 0;
                     foreach (CheckAvailableContentResultEx oldItem in retval)
                     {
                         result[i] = new CheckAvailableContentResultEx2();
+                        result[i].Result = oldItem.Result;
+                        result[i].Message = oldItem.Message;
                         result[i].PackageID = -1;
                         result[i].PackageName = oldItem.PackageName;
                         result[i].PackageVersion = oldItem.PackageVersion;

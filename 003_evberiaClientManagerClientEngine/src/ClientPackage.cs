@@ -3,12 +3,10 @@ using System.Xml;
 using System.Collections;
 using System.Collections.Specialized;
 using evberia.ClientManager.ContentRepository;
-using ZipForge;
-using evberia.ClientManager.ClientEngineNet.XML;
+using evberia.ClientManager.ContentRepository.Utils.XML;
 using System.IO;
 using ProfileLibraryNet;
-using evberia.ClientManager.ClientEngineNet.XML.XmlSerializer;
-using ItLogLib2DotNet;
+using static evberia.ClientManager.ContentRepository.Utils.XML.XmlSerializer;
 
 namespace evberia.ClientManager.ClientEngineNet
 {	
@@ -360,7 +358,7 @@ namespace evberia.ClientManager.ClientEngineNet
                     foreach (ClientUnit installedUnit in installedPackage)
                     {
                         if (installedUnit.Name == unit.Name && installedUnit.Version == unit.Version && 
-                            installedUnit.Status == UnitStatus.SUCCESSFULLY_INSTALLED)
+                            installedUnit.Status == UnitStatus.OK)
                         {
                             isAlreadyInstalled = true;
                         }

@@ -3,7 +3,7 @@ using System.Xml;
 using System.Collections;
 using System.IO;
 using evberia.ClientManager.ContentRepository;
-using evberia.ClientManager.ClientEngineNet.XML;
+using evberia.ClientManager.ContentRepository.Utils.XML;
 using iTechSoftware.ITLogLib2;
 using ADSICtrlNet;
 using ComponentAce.Compression.ZipForge;
@@ -13,7 +13,7 @@ namespace evberia.ClientManager.ClientEngineNet
 	/// <summary>
 	/// Client side content unit class.
 	/// </summary>
-	public class ClientUnit : evberia.ClientManager.ClientEngineNet.XML.IXmlSerializable
+	public class ClientUnit : evberia.ClientManager.ContentRepository.Utils.XML.IXmlSerializable
 	{
 		private string  		name;
 		private string  		description;

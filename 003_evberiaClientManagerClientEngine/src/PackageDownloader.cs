@@ -53,7 +53,7 @@ namespace evberia.ClientManager.ClientEngineNet
                     {
                         throw new StopThreadException();
                     }
-                    UnitDownloader partDownloader = new UnitDownloader(adapter, stopHandle, terminalID, package.CustomerID, package.Name, package.Version, unit);
+                    UnitDownloader partDownloader = new UnitDownloader(adapter, stopHandle, terminalID, customerID, package.Name, package.Version, unit);
                     DownloadUnitResult result = null;
                     int lastVersion = partDownloader.GetLastDownloadedVersion(downloadPath, unit);
                     try
@@ -96,7 +96,7 @@ namespace evberia.ClientManager.ClientEngineNet
                     {
                         throw new StopThreadException();
                     }
-                    UnitDownloader partDownloader = new UnitDownloader(adapter, stopHandle, terminalID, package.CustomerID, package.Name, package.Version, unit);
+                    UnitDownloader partDownloader = new UnitDownloader(adapter, stopHandle, terminalID, customerID, package.Name, package.Version, unit);
 
                     int lastVersion = partDownloader.GetLastDownloadedVersion(downloadPath, unit);
                     partDownloader.UnitPartDownloaded += new UnitDownloader.UnitPartDownloadedEventHandler(OnUnitPartDownloaded);
@@ -157,7 +157,7 @@ namespace evberia.ClientManager.ClientEngineNet
 
 		private void FinishDownload()
 		{
-			FinishDownload fd = new FinishDownload(adapter, package.CustomerID, package.Name, package.Version, terminalID);
+			FinishDownload fd = new FinishDownload(adapter, customerID, package.Name, package.Version, terminalID);
 			fd.FinishDownloadPackage();
 		}
 
