@@ -411,6 +411,8 @@ namespace evberia.ClientManager.LogTransferClient
 
                     //Error
                     LogError(ErrorType.Error_Serious, 0, ex.Message);
+                    ITLogLib.QuickLog("ClientEngineNet", ERROR_SOURCE, "SendAllFiles failed");
+                    return;
                 }
 
                 ITLogLib.QuickLog("ClientEngineNet", ERROR_SOURCE, "SendAllFiles successfully");
@@ -579,7 +581,7 @@ namespace evberia.ClientManager.LogTransferClient
                         Thread.Sleep(10);
 
                         // Advance the offset into the file.
-                        offset += blockSize;
+                        offset += nBytesRead;
                     }
                 }
             }

@@ -1,0 +1,2 @@
+<%-- Stands in for the evberia LogTransferService server (see src/LogTransferService.cs). --%>
+<%@ WebService Language="C#" Class="LogTransferService.LogTransferService, LogTransferService" %>

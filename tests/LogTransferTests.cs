@@ -1,0 +1,197 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using ClientLibraryNet;
+using evberia.ClientManager.LogTransferClient;
+using ProfileLibraryNet;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// 007 LogTransferClient driven as its host does (Init, Start, wait, Stop) against the LogTransferService
+    /// stand-in on AspNetHost. The first pass of the send thread sends at once when Logging.TransferTime is the
+    /// current minute; later checks come once a minute, so each phase below is one Start..Stop.
+    /// </summary>
+    public class LogTransferTests : IClassFixture<LogTransferTests.Site>, IDisposable
+    {
+        /// <summary>The site folder (LogTransferService/ with the .asmx and Web.config, bin/ with the dll) served on a free port.</summary>
+        public class Site : IDisposable
+        {
+            public readonly string Folder = Path.Combine(Path.GetTempPath(), "lts-" + Guid.NewGuid().ToString("N"));
+            public readonly short Port;
+            readonly Process host;
+
+            public Site()
+            {
+                string bin = AppDomain.CurrentDomain.BaseDirectory;
+                string stub = Path.Combine(bin, "..", "..", "..", "stubs", "LogTransferService");
+                Directory.CreateDirectory(Path.Combine(Folder, "bin"));
+                Directory.CreateDirectory(Path.Combine(Folder, "LogTransferService"));
+                File.Copy(Path.Combine(bin, "LogTransferService.dll"), Path.Combine(Folder, "bin", "LogTransferService.dll"));
+                foreach (string file in new[] { "LogTransferService.asmx", "Web.config" })
+                    File.Copy(Path.Combine(stub, file), Path.Combine(Folder, "LogTransferService", file));
+                // FileServer.Port is a short: a free port below the ephemeral range
+                for (Random random = new Random(); Port == 0; )
+                {
+                    TcpListener free = new TcpListener(IPAddress.Loopback, random.Next(20000, 32000));
+                    try { free.Start(); free.Stop(); Port = (short)((IPEndPoint)free.LocalEndpoint).Port; }
+                    catch (SocketException) { }
+                }
+                host = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\" {2}", Path.Combine(bin, "AspNetHost.exe"), Folder, Port))
+                    { UseShellExecute = false, RedirectStandardOutput = true });
+                Assert.StartsWith("listening on", host.StandardOutput.ReadLine());
+            }
+
+            public void Dispose()
+            {
+                host.Kill();
+                host.WaitForExit();
+                Directory.Delete(Folder, true);
+            }
+        }
+
+        static readonly string QuickLog = Path.Combine(Path.GetTempPath(), "ClientEngineNet.log");
+        readonly Site site;
+        readonly string data = Path.Combine(Path.GetTempPath(), "ltc-" + Guid.NewGuid().ToString("N"));
+        readonly string terminal = Guid.NewGuid().ToString("N");
+        readonly ErrorLogObject errorLog;
+        readonly string today;
+        static readonly Random Random = new Random();
+        static readonly string[] Due = { "TS-2020-01-01.log", "Statistic/Online20200101.xml", "ext/player.log" };
+
+        public LogTransferTests(Site site)
+        {
+            // the first pass sends only within the minute of TransferTime
+            if (DateTime.Now.Second >= 55)
+                Thread.Sleep((61 - DateTime.Now.Second) * 1000);
+            this.site = site;
+            today = string.Format("TS-{0:yyyy-MM-dd}.log", DateTime.Now);
+            Directory.CreateDirectory(Path.Combine(data, "Statistic"));
+            Directory.CreateDirectory(Path.Combine(data, "ext"));
+            errorLog = new ErrorLogObject(Path.Combine(data, "error.log"));
+            Write("TS-2020-01-01.log", 5000);
+            Write(today, 10);
+            Write(Path.Combine("Statistic", "Online20200101.xml"), 4096);
+            Write(Path.Combine("Statistic", string.Format("Online{0:yyyyMMdd}.xml", DateTime.Now)), 10);
+            Write(Path.Combine("ext", "player.log"), 100);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(data, true);
+        }
+
+        void Write(string name, int size)
+        {
+            byte[] bytes = new byte[size];
+            Random.NextBytes(bytes);
+            File.WriteAllBytes(Path.Combine(data, name), bytes);
+        }
+
+        TerminalProfile Profile(bool enable, string password, int transferTime)
+        {
+            TerminalProfileClass profile = new TerminalProfileClass();
+            profile.FileServer.Url = "127.0.0.1";
+            profile.FileServer.Port = site.Port;
+            profile.TerminalServer.User = "terminal";
+            profile.TerminalServer.Password = password;
+            profile.Logging.EnableTransfer = enable;
+            profile.Logging.TransferServiceLog = true;
+            profile.Logging.TransferOnlineLog = true;
+            profile.Logging.TransferTime = transferTime;
+            ExternLogClass ext = new ExternLogClass();
+            ext.LogPath = Path.Combine(data, "ext");
+            ext.FilePattern = "*";
+            ext.LogExtension = "log";
+            profile.Logging.ExternLogs.Add(ext);
+            return profile;
+        }
+
+        static int Now
+        {
+            get { return DateTime.Now.Hour * 60 + DateTime.Now.Minute; }
+        }
+
+        string Stored(string name)
+        {
+            return Path.Combine(site.Folder, "App_Data", "LogTransfer", terminal, name);
+        }
+
+        // runs one pass: Start, wait until done() or the time is up, Stop
+        static void Run(LogTransferClient client, Func<bool> done, int seconds)
+        {
+            client.Start();
+            for (int i = 0; i < seconds * 10 && !done(); i++)
+                Thread.Sleep(100);
+            client.Stop();
+        }
+
+        void AssertSent(bool sent)
+        {
+            foreach (string name in Due)
+            {
+                Assert.Equal(sent, File.Exists(Stored(Path.GetFileName(name))));
+                Assert.Equal(!sent, File.Exists(Path.Combine(data, name)));
+            }
+            Assert.True(File.Exists(Path.Combine(data, today)));
+            Assert.False(File.Exists(Stored(today)));
+        }
+
+        [Fact]
+        public void DueLogFilesArriveByteForByteAndAreDeleted()
+        {
+            byte[][] contents = Array.ConvertAll(Due, name => File.ReadAllBytes(Path.Combine(data, name)));
+            LogTransferClient client = new LogTransferClient();
+            client.Init(terminal, data, data, Profile(true, "secret", Now), errorLog);
+            Run(client, () => File.Exists(Stored("player.log")), 20);
+
+            AssertSent(true);
+            for (int i = 0; i < Due.Length; i++)
+                Assert.Equal(contents[i], File.ReadAllBytes(Stored(Path.GetFileName(Due[i]))));
+        }
+
+        [Fact]
+        public void WrongPasswordStoresNothingAndLogsTheFailure()
+        {
+            long start = File.Exists(QuickLog) ? new FileInfo(QuickLog).Length : 0;
+            Func<string> logged = () =>
+            {
+                using (FileStream stream = new FileStream(QuickLog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    stream.Position = start;
+                    return new StreamReader(stream).ReadToEnd();
+                }
+            };
+            LogTransferClient client = new LogTransferClient();
+            client.Init(terminal, data, data, Profile(true, "wrong", Now), errorLog);
+            // five passes, 5 s apart (007 SendAllFiles), then the failure
+            Run(client, () => logged().Contains("SendAllFiles failed") || logged().Contains("SendAllFiles successfully"), 40);
+
+            AssertSent(false);
+            Assert.Contains("SendAllFiles failed", logged());
+            Assert.DoesNotContain("SendAllFiles successfully", logged());
+            Assert.Contains("Log file TS-2020-01-01.log can't be transferred", File.ReadAllText(Path.Combine(data, "error.log")));
+        }
+
+        [Fact]
+        public void NothingIsSentWhileTransferIsOffAndSetPropertiesTakesEffect()
+        {
+            LogTransferClient client = new LogTransferClient();
+            client.Init(terminal, data, data, Profile(false, "secret", Now), errorLog);
+            Run(client, () => false, 1);
+            AssertSent(false);
+
+            client.SetProperties(Profile(true, "secret", (Now + 30) % 1440));
+            Run(client, () => false, 1);
+            AssertSent(false);
+
+            client.SetProperties(Profile(true, "secret", Now));
+            Run(client, () => File.Exists(Stored("player.log")), 20);
+            AssertSent(true);
+        }
+    }
+}
