@@ -1,37 +1,26 @@
 using System;
 using System.Linq;
+using System.Reflection;
 
 namespace Examples
 {
     /// <summary>
-    /// One short example per hosted part or library, chosen by the first argument.
+    /// One short example per hosted part or library, chosen by the first argument:
+    /// each is a static method of this class (one file each), named like the argument.
     /// </summary>
-    static class Program
+    static partial class Program
     {
         static int Main(string[] args)
         {
-            string[] rest = args.Skip(1).ToArray();
-            switch (args.Length > 0 ? args[0] : "")
+            MethodInfo example = args.Length == 0 ? null : typeof(Program).GetMethod(args[0],
+                BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.IgnoreCase, null, new[] { typeof(string[]) }, null);
+            if (example == null || example.Name == "Main")
             {
-                case "updater": return Updater(rest);
-                case "debug": return Debug(rest);
+                Console.Error.WriteLine("usage: examples.exe <example> [arguments], examples: " + string.Join(", ",
+                    typeof(Program).GetMethods(BindingFlags.Static | BindingFlags.NonPublic).Where(m => m.Name != "Main").Select(m => m.Name.ToLower())));
+                return 2;
             }
-            Console.Error.WriteLine("usage: examples.exe updater <startPath> | debug <message>");
-            return 2;
-        }
-
-        // what the installer does: point the saved terminal profile at the new install folder
-        static int Updater(string[] args)
-        {
-            new TerminalProfileUpdater.Updater().UpdateTerminalProfile(args[0]);
-            return 0;
-        }
-
-        // a trace line with its caller, written to the Galsator debug log
-        static int Debug(string[] args)
-        {
-            Galsator.PritaRa.GalsatorDebugCs.GalsatorDebug(string.Join(" ", args));
-            return 0;
+            return (int)example.Invoke(null, new object[] { args.Skip(1).ToArray() });
         }
     }
 }

@@ -28,7 +28,10 @@ namespace Tests
             public Site()
             {
                 string bin = AppDomain.CurrentDomain.BaseDirectory;
-                string stub = Path.Combine(bin, "..", "..", "..", "stubs", "LogTransferService");
+                string stub = bin;
+                while (!Directory.Exists(Path.Combine(stub, "stubs")))
+                    stub = Path.GetDirectoryName(stub.TrimEnd('/', '\\'));
+                stub = Path.Combine(stub, "stubs", "LogTransferService");
                 Directory.CreateDirectory(Path.Combine(Folder, "bin"));
                 Directory.CreateDirectory(Path.Combine(Folder, "LogTransferService"));
                 File.Copy(Path.Combine(bin, "LogTransferService.dll"), Path.Combine(Folder, "bin", "LogTransferService.dll"));
@@ -158,22 +161,28 @@ namespace Tests
         public void WrongPasswordStoresNothingAndLogsTheFailure()
         {
             long start = File.Exists(QuickLog) ? new FileInfo(QuickLog).Length : 0;
-            Func<string> logged = () =>
+            // the outcome that 007 SendAllFiles logs after the fifth failed pass (5 s apart) of this client
+            // (other runs may log to the same file)
+            Func<string> outcome = () =>
             {
+                int failures = 0;
                 using (FileStream stream = new FileStream(QuickLog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     stream.Position = start;
-                    return new StreamReader(stream).ReadToEnd();
+                    foreach (string line in new StreamReader(stream).ReadToEnd().Split('\n'))
+                        if (line.Contains(data) && line.Contains("can't be transferred"))
+                            failures++;
+                        else if (failures == 5 && line.Contains("\tSendAllFiles "))
+                            return line.Trim();
                 }
+                return null;
             };
             LogTransferClient client = new LogTransferClient();
             client.Init(terminal, data, data, Profile(true, "wrong", Now), errorLog);
-            // five passes, 5 s apart (007 SendAllFiles), then the failure
-            Run(client, () => logged().Contains("SendAllFiles failed") || logged().Contains("SendAllFiles successfully"), 40);
+            Run(client, () => outcome() != null, 40);
 
             AssertSent(false);
-            Assert.Contains("SendAllFiles failed", logged());
-            Assert.DoesNotContain("SendAllFiles successfully", logged());
+            Assert.EndsWith("SendAllFiles failed", outcome());
             Assert.Contains("Log file TS-2020-01-01.log can't be transferred", File.ReadAllText(Path.Combine(data, "error.log")));
         }
 
