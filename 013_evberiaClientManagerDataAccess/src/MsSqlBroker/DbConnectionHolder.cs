@@ -1,13 +1,20 @@
+using System;
 using System.Data;
-using System.Data.SqlClient;
+using Npgsql;
 
 namespace evberia.ClientManager.DataAccess.MsSqlBroker
 {
   public static class DbConnectionHolder
   {
+    static DbConnectionHolder()
+    {
+      // CommandType.StoredProcedure calls the schema's functions (db/schema.sql)
+      AppContext.SetSwitch("Npgsql.EnableStoredProcedureCompatMode", true);
+    }
+
     public static IDbConnection GetDbConnection()
     {
-      return new SqlConnection(DbRequests.ConnectionString);
+      return new NpgsqlConnection(DbRequests.ConnectionString);
     }
   }
 }

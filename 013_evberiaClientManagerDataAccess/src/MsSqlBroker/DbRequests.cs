@@ -1,6 +1,7 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
+using SqlCommand = Npgsql.NpgsqlCommand;
+using SqlParameter = Npgsql.NpgsqlParameter;
 
 namespace evberia.ClientManager.DataAccess.MsSqlBroker
 {
@@ -26,7 +27,10 @@ namespace evberia.ClientManager.DataAccess.MsSqlBroker
                     catch {}
                 }
                 if(_ConnectionString == null || _ConnectionString.Length == 0) {
-                    _ConnectionString = "Integrated Security=SSPI;Persist Security Info=False;Initial Catalog=TerminalServiceDB;Data Source=(local)";
+                    _ConnectionString = Environment.GetEnvironmentVariable("EVBERIA_DB_CONNECTION");
+                }
+                if(_ConnectionString == null || _ConnectionString.Length == 0) {
+                    _ConnectionString = "Host=127.0.0.1;Port=5432;Username=evberia;Database=postgres";
                 }
                 return _ConnectionString;
             }
@@ -37,7 +41,8 @@ namespace evberia.ClientManager.DataAccess.MsSqlBroker
             SqlParameter parameter = Command.CreateParameter();
 
             parameter.ParameterName = Name;
-            parameter.SqlDbType = Type;
+            parameter.DbType = Type == SqlDbType.Int ? DbType.Int32 : Type == SqlDbType.Bit ? DbType.Boolean
+                : Type == SqlDbType.DateTime ? DbType.DateTime2 : Type == SqlDbType.Image ? DbType.Binary : DbType.String;
             Command.Parameters.Add(parameter);
 
             return parameter;
@@ -236,6 +241,51 @@ namespace evberia.ClientManager.DataAccess.MsSqlBroker
             return cmd;
         }
 
+        internal static IDbCommand CmdUpdatePackageById(int packageID, string name, string description)
+        {
+            SqlCommand cmd = new SqlCommand("dbo.UpdatePackageById");
+            cmd.CommandType = CommandType.StoredProcedure;
+            AddInParameter(cmd, ParamPackageId, SqlDbType.Int, packageID);
+            AddInParameter(cmd, ParamPackageName, SqlDbType.NVarChar, name);
+            AddInParameter(cmd, ParamPackageDescription, SqlDbType.NVarChar, description);
+            return cmd;
+        }
+
+        internal static IDbCommand CmdAddPackage(string name, int customerID, string parentPackageName, int totalUnits, bool isMaster, string description)
+        {
+            SqlCommand cmd = (SqlCommand)CmdAddPackage(customerID, name, description, totalUnits);
+            AddInParameter(cmd, "@ParentPackageName", SqlDbType.NVarChar, parentPackageName);
+            AddInParameter(cmd, "@IsMaster", SqlDbType.Bit, isMaster);
+            return cmd;
+        }
+
+        internal static IDbCommand CmdGetPackageId(int customerID, string name)
+        {
+            SqlCommand cmd = new SqlCommand("dbo.GetPackageId");
+            cmd.CommandType = CommandType.StoredProcedure;
+            AddInParameter(cmd, ParamCustomerId, SqlDbType.Int, customerID);
+            AddInParameter(cmd, ParamPackageName, SqlDbType.NVarChar, name);
+            return cmd;
+        }
+
+        internal static IDbCommand CmdAssignPackage(int packageID, int unitsAssigned)
+        {
+            SqlCommand cmd = new SqlCommand("dbo.AssignPackage");
+            cmd.CommandType = CommandType.StoredProcedure;
+            AddInParameter(cmd, ParamPackageId, SqlDbType.Int, packageID);
+            AddInParameter(cmd, "@UnitsAssigned", SqlDbType.Int, unitsAssigned);
+            return cmd;
+        }
+
+        internal static IDbCommand CmdFreePackage(int packageID, int unitsAssigned)
+        {
+            SqlCommand cmd = new SqlCommand("dbo.FreePackage");
+            cmd.CommandType = CommandType.StoredProcedure;
+            AddInParameter(cmd, ParamPackageId, SqlDbType.Int, packageID);
+            AddInParameter(cmd, "@UnitsAssigned", SqlDbType.Int, unitsAssigned);
+            return cmd;
+        }
+
         internal static IDbCommand CmdGetAssignment(int assignmentID) 
         {
             SqlCommand cmd = new SqlCommand("dbo.GetAssignment");
@@ -357,7 +407,7 @@ namespace evberia.ClientManager.DataAccess.MsSqlBroker
 		{
 			SqlCommand cmd = new SqlCommand("dbo.ReplyContentState");
 			cmd.CommandType = CommandType.StoredProcedure;
-			AddInParameter(cmd, "@DropOldContent", SqlDbType.Bit, dropOldContent ? 1 : 0);
+			AddInParameter(cmd, "@DropOldContent", SqlDbType.Bit, dropOldContent);
 			AddInParameter(cmd, ParamTerminalId, SqlDbType.NVarChar, terminalID);
 			AddInParameter(cmd, "@PackageName", SqlDbType.NVarChar, packageName);
 			AddInParameter(cmd, "@PackageVersion", SqlDbType.Int, packageVersion);
@@ -403,9 +453,64 @@ namespace evberia.ClientManager.DataAccess.MsSqlBroker
 			return cmd;
 		}
 
+		internal static IDbCommand CmdUpdateScreenshot(int customerID, string terminalID, byte[] image, int imgLength)
+		{
+			SqlCommand cmd = new SqlCommand("dbo.UploadScreenshot");
+
+			cmd.CommandType = CommandType.StoredProcedure;
+			AddInParameter(cmd, ParamCustomerId, SqlDbType.Int, customerID);
+			SqlParameter picture = AddInParameter(cmd, "@Picture", SqlDbType.Image);
+			picture.Value = image;
+			picture.Size = imgLength;
+			AddInParameter(cmd, ParamTerminalId, SqlDbType.NVarChar, terminalID);
+
+			return cmd;
+		}
+
+		internal static IDbCommand CmdGetScreenshot(int customerID, string terminalID)
+		{
+			SqlCommand cmd = (SqlCommand)CmdGetScreenshot(terminalID);
+			AddInParameter(cmd, ParamCustomerId, SqlDbType.Int, customerID);
+
+			return cmd;
+		}
+
+		internal static IDbCommand CmdDeleteScreenshot(int customerID, string terminalID)
+		{
+			SqlCommand cmd = new SqlCommand("dbo.DeleteScreenshot");
+
+			cmd.CommandType = CommandType.StoredProcedure;
+			AddInParameter(cmd, ParamCustomerId, SqlDbType.Int, customerID);
+			AddInParameter(cmd, ParamTerminalId, SqlDbType.NVarChar, terminalID);
+
+			return cmd;
+		}
+
+		internal static IDbCommand CmdUpdateStatistic(int customerID, string terminalID, int packageID, string unitName, string unitType, int version, string contentType,
+			DateTime beginDownloadTime, DateTime endDownloadTime, DateTime installTime, DateTime playTime, out IDataParameter val)
+		{
+			SqlCommand cmd = new SqlCommand("dbo.UpdateStatistic");
+			cmd.CommandType = CommandType.StoredProcedure;
+			AddInParameter(cmd, ParamCustomerId, SqlDbType.Int, customerID);
+			AddInParameter(cmd, ParamTerminalId, SqlDbType.NVarChar, terminalID);
+			AddInParameter(cmd, ParamPackageId, SqlDbType.Int, packageID);
+			AddInParameter(cmd, "@UnitName", SqlDbType.NVarChar, unitName);
+			AddInParameter(cmd, "@UnitType", SqlDbType.NVarChar, unitType);
+			AddInParameter(cmd, "@Version", SqlDbType.Int, version);
+			AddInParameter(cmd, "@ContentType", SqlDbType.NVarChar, contentType);
+			AddInParameter(cmd, "@BeginDownloadTime", SqlDbType.DateTime, beginDownloadTime > DateTime.MinValue ? beginDownloadTime : (DateTime?)null);
+			AddInParameter(cmd, "@EndDownloadTime", SqlDbType.DateTime, endDownloadTime > DateTime.MinValue ? endDownloadTime : (DateTime?)null);
+			AddInParameter(cmd, "@InstallTime", SqlDbType.DateTime, installTime > DateTime.MinValue ? installTime : (DateTime?)null);
+			AddInParameter(cmd, "@PlayTime", SqlDbType.DateTime, playTime > DateTime.MinValue ? playTime : (DateTime?)null);
+			val = AddInParameter(cmd, "@Val", SqlDbType.Int);
+			val.Direction = ParameterDirection.Output;
+
+			return cmd;
+		}
+
 		internal static IDbCommand CmdGetVersion()
 		{
-			SqlCommand cmd = new SqlCommand(@"SELECT [ver_major], [ver_minor], [ver_build] FROM [dbo].[version]");
+			SqlCommand cmd = new SqlCommand(@"SELECT ver_major, ver_minor, ver_build FROM dbo.version");
 
 			cmd.CommandType = CommandType.Text;
 

@@ -23,6 +23,8 @@ namespace evberia.ClientManager.DataAccess.Business.Managers
                     high = curTime;
             }
             Entities.Group curGroup = GetGroup(groupID);
+            if (curGroup == null)
+                return false;
             AssignmentManager aM = new AssignmentManager();
             Assignment nextA = aM.GetAssignment(curGroup.NextContentID);
             if (nextA == null)

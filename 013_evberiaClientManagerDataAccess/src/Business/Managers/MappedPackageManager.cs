@@ -9,8 +9,7 @@ namespace evberia.ClientManager.DataAccess.Business.Managers
 	{
 		public IList<Package> GetMasterPackagesByMappedPackage(int package_id)
 		{
-			DbManager.ExecuteQuery<MappedPackage>(DbRequests.CmdGetPackages(package_id));
-			return null;
+			return new PackageManager().GetPackage(package_id)?.Parent_Packages;
 		
 		}
 	}

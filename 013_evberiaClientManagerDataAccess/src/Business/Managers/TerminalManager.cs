@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Collections;
+using System.Data;
 using evberia.ClientManager.DataAccess.Business.Entities;
 using evberia.ClientManager.DataAccess.MsSqlBroker;
 
@@ -11,8 +12,11 @@ namespace evberia.ClientManager.DataAccess.Business.Managers
         public int UpdateStatistic(int customerID, string terminal_id, int package_id, string unitName, string unitType, int version, string contentType,
             DateTime begin_download_time, DateTime end_download_time, DateTime install_time, DateTime play_time, out int val)
         {
-            return DbManager.ExecuteNonQuery(DbRequests.CmdUpdateStatistic(customerID, terminal_id, package_id, unitName, unitType, version, contentType,
-                begin_download_time, end_download_time, install_time, play_time, out val));
+            IDataParameter valParam;
+            int res = DbManager.ExecuteNonQuery(DbRequests.CmdUpdateStatistic(customerID, terminal_id, package_id, unitName, unitType, version, contentType,
+                begin_download_time, end_download_time, install_time, play_time, out valParam));
+            val = (int)valParam.Value;
+            return res;
         }
 
         public int UpdateScreenshot(int customerID, string terminal_id, byte[] image, int img_length)
