@@ -1,78 +1,26 @@
 using System;
-using System.Data;
 using System.Linq;
-using evberia.ClientManager.DataAccess.Business.Entities;
-using evberia.ClientManager.DataAccess.Business.Helpers;
-using evberia.ClientManager.DataAccess.Business.Managers;
-using evberia.ClientManager.DataAccess.MsSqlBroker;
+using System.Reflection;
 
 namespace Examples
 {
     /// <summary>
-    /// One short example per hosted part or library, chosen by the first argument.
+    /// One short example per hosted part or library, chosen by the first argument:
+    /// each is a static method of this class (one file each), named like the argument.
     /// </summary>
-    static class Program
+    static partial class Program
     {
         static int Main(string[] args)
         {
-            string[] rest = args.Skip(1).ToArray();
-            switch (args.Length > 0 ? args[0] : "")
+            MethodInfo example = args.Length == 0 ? null : typeof(Program).GetMethod(args[0],
+                BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.IgnoreCase, null, new[] { typeof(string[]) }, null);
+            if (example == null || example.Name == "Main")
             {
-                case "updater": return Updater(rest);
-                case "debug": return Debug(rest);
-                case "data": return Data(rest);
+                Console.Error.WriteLine("usage: examples.exe <example> [arguments], examples: " + string.Join(", ",
+                    typeof(Program).GetMethods(BindingFlags.Static | BindingFlags.NonPublic).Where(m => m.Name != "Main").Select(m => m.Name.ToLower())));
+                return 2;
             }
-            Console.Error.WriteLine("usage: examples.exe updater <startPath> | debug <message> | data [timeZoneIndex]");
-            return 2;
-        }
-
-        // what the installer does: point the saved terminal profile at the new install folder
-        static int Updater(string[] args)
-        {
-            new TerminalProfileUpdater.Updater().UpdateTerminalProfile(args[0]);
-            return 0;
-        }
-
-        // a trace line with its caller, written to the Galsator debug log
-        static int Debug(string[] args)
-        {
-            Galsator.PritaRa.GalsatorDebugCs.GalsatorDebug(string.Join(" ", args));
-            return 0;
-        }
-
-        // what the admin console does for a terminal (group, terminal in it, package, content now and next),
-        // then what the content service answers that terminal; needs the database (013.../db/start.sh)
-        static int Data(string[] args)
-        {
-            const int customer = 1;
-            const string terminal = "LOBBY-1";
-            int zone = args.Length > 0 ? int.Parse(args[0]) : -1;
-            using (IDbConnection c = DbConnectionHolder.GetDbConnection())
-            {
-                c.Open();   // the terminal row as registration writes it
-                IDbCommand cmd = c.CreateCommand();
-                cmd.CommandText = "INSERT INTO dbo.terminals (terminal_id, customer_id, time_zone_index) VALUES ('" + terminal + "', "
-                    + customer + ", " + zone + ") ON CONFLICT (terminal_id) DO UPDATE SET time_zone_index = EXCLUDED.time_zone_index";
-                cmd.ExecuteNonQuery();
-            }
-            GroupManager groups = new GroupManager();
-            Group group = groups.AddGroup("Lobby", "screens in the lobby", customer);
-            groups.AddTerminalToGroup(group.GroupID, terminal);
-            PackageManager packages = new PackageManager();
-            Package package = packages.GetPackage(customer, "welcome") ?? packages.AddPackage("welcome", customer, null, 3, false, "welcome loop");
-            AssignmentManager assignments = new AssignmentManager();
-            DateTime local = new TimeZoneHelper().GetCurrentTimeByTimeZoneIndex(zone);
-            assignments.SetNextAssignment(group.GroupID, package.PackageID, local.AddMinutes(-10), local.AddMinutes(-1), true, 1);
-            groups.GetGroup(group.GroupID);   // its play time has come: version 1 is now current
-            assignments.SetNextAssignment(group.GroupID, package.PackageID, local, local.AddHours(1), true, 2);
-            assignments.RiseForceUpdate(terminal, true);
-            Console.WriteLine("group {0} \"{1}\": terminal {2}, time zone index {3}, local time {4:yyyy-MM-dd HH:mm}",
-                group.GroupID, group.Name, terminal, zone, local);
-            Assignment[] answer = assignments.CheckAvailableContentEx(customer, terminal);
-            foreach (Assignment a in answer)
-                Console.WriteLine(a == null ? "(none)" : string.Format("{0}: assignment {1}, package {2} \"{3}\" version {4}, download {5:yyyy-MM-dd HH:mm}, play {6:yyyy-MM-dd HH:mm}, run after download {7}, force update {8}",
-                    a == answer[0] ? "play now" : "next", a.AssignmentID, a.PackageID, a.PackageName, a.PackageVersion, a.DownloadTime, a.PlayTime, a.RunAfterDownload, a.ForceUpdate));
-            return 0;
+            return (int)example.Invoke(null, new object[] { args.Skip(1).ToArray() });
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Tests
     public class DataAccessTests
     {
         // TimeZoneLibraryNet indexes of a zone far east (UTC+13) and far west (UTC-11) of UTC
-        const int East = 1, West = 0;
+        const int East = 300, West = 1;
 
         static int lastCustomer = Environment.TickCount & 0xFFFFF;
         readonly int customer = ++lastCustomer * 10;
