@@ -9,6 +9,13 @@ namespace evberia.ClientManager.DataAccess.MsSqlBroker
     
     internal static class DbRequests
     {
+        static DbRequests()
+        {
+            // CommandType.StoredProcedure calls the schema's functions (db/schema.sql); set before the
+            // first command is made, as NpgsqlCommand reads the switch once
+            AppContext.SetSwitch("Npgsql.EnableStoredProcedureCompatMode", true);
+        }
+
         /// <summary>
         /// Database connection string.
         /// </summary>
