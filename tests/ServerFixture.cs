@@ -19,7 +19,7 @@ namespace Tests
     public class ServerFixture : IDisposable
     {
         public const string Host = "127.0.0.1";
-        /// <summary>Port of the site on Host.</summary>
+        /// <summary>Port of the site on Host (below 32768).</summary>
         public int Port { get; private set; }
         /// <summary>http://127.0.0.1:PORT/</summary>
         public string Url { get { return "http://" + Host + ":" + Port + "/"; } }
@@ -39,10 +39,20 @@ namespace Tests
             CopyFolder(Path.Combine(Root, "site"), SiteFolder);
             Directory.CreateDirectory(RepositoryRoot);
             SetAppSetting("FileServiceNet", "ContentRepository", RepositoryRoot);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            // a free port below the ephemeral range: a terminal profile keeps the server port in a short
+            for (var random = new Random(); Port == 0; )
+            {
+                var listener = new TcpListener(IPAddress.Loopback, random.Next(20000, 32000));
+                try
+                {
+                    listener.Start();
+                    listener.Stop();
+                    Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                }
+                catch (SocketException)
+                {
+                }
+            }
             try
             {
                 worker = Start("stubs/PublishingWorker/bin/Debug/PublishingWorker.exe", "\"" + RepositoryRoot + "\"", "publishing from");
