@@ -1,8 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using ClientLibraryNet;
 using evberia.ClientManager.LogTransferClient;
@@ -16,49 +13,11 @@ namespace Tests
     /// stand-in on AspNetHost. The first pass of the send thread sends at once when Logging.TransferTime is the
     /// current minute; later checks come once a minute, so each phase below is one Start..Stop.
     /// </summary>
-    public class LogTransferTests : IClassFixture<LogTransferTests.Site>, IDisposable
+    [Collection("Server")]
+    public class LogTransferTests : IDisposable
     {
-        /// <summary>The site folder (LogTransferService/ with the .asmx and Web.config, bin/ with the dll) served on a free port.</summary>
-        public class Site : IDisposable
-        {
-            public readonly string Folder = Path.Combine(Path.GetTempPath(), "lts-" + Guid.NewGuid().ToString("N"));
-            public readonly short Port;
-            readonly Process host;
-
-            public Site()
-            {
-                string bin = AppDomain.CurrentDomain.BaseDirectory;
-                string stub = bin;
-                while (!Directory.Exists(Path.Combine(stub, "stubs")))
-                    stub = Path.GetDirectoryName(stub.TrimEnd('/', '\\'));
-                stub = Path.Combine(stub, "stubs", "LogTransferService");
-                Directory.CreateDirectory(Path.Combine(Folder, "bin"));
-                Directory.CreateDirectory(Path.Combine(Folder, "LogTransferService"));
-                File.Copy(Path.Combine(bin, "LogTransferService.dll"), Path.Combine(Folder, "bin", "LogTransferService.dll"));
-                foreach (string file in new[] { "LogTransferService.asmx", "Web.config" })
-                    File.Copy(Path.Combine(stub, file), Path.Combine(Folder, "LogTransferService", file));
-                // FileServer.Port is a short: a free port below the ephemeral range
-                for (Random random = new Random(); Port == 0; )
-                {
-                    TcpListener free = new TcpListener(IPAddress.Loopback, random.Next(20000, 32000));
-                    try { free.Start(); free.Stop(); Port = (short)((IPEndPoint)free.LocalEndpoint).Port; }
-                    catch (SocketException) { }
-                }
-                host = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\" {2}", Path.Combine(bin, "AspNetHost.exe"), Folder, Port))
-                    { UseShellExecute = false, RedirectStandardOutput = true });
-                Assert.StartsWith("listening on", host.StandardOutput.ReadLine());
-            }
-
-            public void Dispose()
-            {
-                host.Kill();
-                host.WaitForExit();
-                Directory.Delete(Folder, true);
-            }
-        }
-
         static readonly string QuickLog = Path.Combine(Path.GetTempPath(), "ClientEngineNet.log");
-        readonly Site site;
+        readonly ServerFixture site;
         readonly string data = Path.Combine(Path.GetTempPath(), "ltc-" + Guid.NewGuid().ToString("N"));
         readonly string terminal = Guid.NewGuid().ToString("N");
         readonly ErrorLogObject errorLog;
@@ -66,7 +25,7 @@ namespace Tests
         static readonly Random Random = new Random();
         static readonly string[] Due = { "TS-2020-01-01.log", "Statistic/Online20200101.xml", "ext/player.log" };
 
-        public LogTransferTests(Site site)
+        public LogTransferTests(ServerFixture site)
         {
             // the first pass sends only within the minute of TransferTime
             if (DateTime.Now.Second >= 55)
@@ -99,7 +58,7 @@ namespace Tests
         {
             TerminalProfileClass profile = new TerminalProfileClass();
             profile.FileServer.Url = "127.0.0.1";
-            profile.FileServer.Port = site.Port;
+            profile.FileServer.Port = (short)site.Port;
             profile.TerminalServer.User = "terminal";
             profile.TerminalServer.Password = password;
             profile.Logging.EnableTransfer = enable;
@@ -121,7 +80,7 @@ namespace Tests
 
         string Stored(string name)
         {
-            return Path.Combine(site.Folder, "App_Data", "LogTransfer", terminal, name);
+            return Path.Combine(site.SiteFolder, "App_Data", "LogTransfer", terminal, name);
         }
 
         // runs one pass: Start, wait until done() or the time is up, Stop
