@@ -30,6 +30,7 @@ namespace evberia.ClientManager.ClientService
         private TerminalProfile profile;
         private ErrorLogObject errorLog;
         private ClientEngine engine;
+        private LogTransferClient.LogTransferClient logTransfer;
         private bool engineLoaded;
         private DateTime lastContentCheck = DateTime.MinValue;
         private DateTime lastScreenshot = DateTime.MinValue;
@@ -83,6 +84,10 @@ namespace evberia.ClientManager.ClientService
             {
                 errorLog.LogError(ErrorType.etError, ErrorSource, 0, "Content engine not loaded: " + e.Message);
             }
+
+            logTransfer = new LogTransferClient.LogTransferClient();
+            logTransfer.Init(terminalID, applicationDir, dataDir, profile, errorLog);
+            logTransfer.Start();
         }
 
         /// <summary>
@@ -115,6 +120,7 @@ namespace evberia.ClientManager.ClientService
 
         public void Stop()
         {
+            logTransfer.Stop();
             engine.Close();
             errorLog.LogError(ErrorType.etInfo, ErrorSource, 0, "Client service stopped");
         }
