@@ -13,7 +13,7 @@ namespace evberia.ClientManager.LicenseManager
     class AutomaticSetup
     {
         private string profilePath;
-        private const string logPath = @"evberia AG\evberia client service\";
+        private static readonly string logPath = Path.Combine("evberia AG", "evberia client service") + Path.DirectorySeparatorChar;
         private const string PathToTerminalService = @"/TerminalServiceNet/TerminalServiceNet.asmx";
         private string logFilePath;
         private SetupProfile setupProfile;
@@ -51,13 +51,13 @@ namespace evberia.ClientManager.LicenseManager
             {
                 LogNotice("Start automatic registration process");
                 setupProfile = SetupProfile.Load(profilePath);
-                LogNotice(String.Format("{0} has been loaded successfully", profilePath));
                 
                 if (setupProfile == null)
                 {
                     LogError(String.Format("{0} can't be read", profilePath));
                     return false;
                 }
+                LogNotice(String.Format("{0} has been loaded successfully", profilePath));
                 if (setupProfile.ManualDisconnected > 0)
                 {
                     return false;
@@ -266,7 +266,7 @@ namespace evberia.ClientManager.LicenseManager
                     {
                         rst.Close();
                     }
-                    if (rst != null)
+                    if (rst != null && Marshal.IsComObject(rst))
                     {
                         Marshal.ReleaseComObject(rst);
                     }
@@ -358,7 +358,7 @@ namespace evberia.ClientManager.LicenseManager
                 {
                     rst.Close();
                 }
-                if (rst != null)
+                if (rst != null && Marshal.IsComObject(rst))
                 {
                     Marshal.ReleaseComObject(rst);
                 }
@@ -409,7 +409,7 @@ namespace evberia.ClientManager.LicenseManager
                 {
                     rst.Close();
                 }
-                if (rst != null)
+                if (rst != null && Marshal.IsComObject(rst))
                 {
                     Marshal.ReleaseComObject(rst);
                 }
@@ -489,7 +489,7 @@ namespace evberia.ClientManager.LicenseManager
                 {
                     rst.Close();
                 }
-                if (rst != null)
+                if (rst != null && Marshal.IsComObject(rst))
                 {
                     Marshal.ReleaseComObject(rst);
                 }
@@ -545,7 +545,7 @@ namespace evberia.ClientManager.LicenseManager
                 {
                     rst.Close();
                 }
-                if (rst != null)
+                if (rst != null && Marshal.IsComObject(rst))
                 {
                     Marshal.ReleaseComObject(rst);
                 }

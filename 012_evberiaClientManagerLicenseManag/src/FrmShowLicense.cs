@@ -105,7 +105,6 @@ namespace evberia.ClientManager.LicenseManager
             this.m_WebControl.ScriptErrorsSuppressed = true;
             this.m_WebControl.Size = new System.Drawing.Size(713, 530);
             this.m_WebControl.TabIndex = 3;
-            this.m_WebControl.Url = new System.Uri("http://ya.ru", System.UriKind.Absolute);
             this.m_WebControl.WebBrowserShortcutsEnabled = false;
             // 
             // FrmShowLicense

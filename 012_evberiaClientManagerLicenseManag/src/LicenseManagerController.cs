@@ -1,8 +1,9 @@
-using evberia.ClientManager.LicenseManager.TerminalServiceClient;
 using ProfileLibraryNet;
 
 namespace evberia.ClientManager.LicenseManager
 {
+	using evberia.ClientManager.LicenseManager.TerminalServiceClient;
+
 	class LicenseManagerController
 	{
 		#region Singleton

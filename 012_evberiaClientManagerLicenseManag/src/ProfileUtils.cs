@@ -18,7 +18,7 @@ namespace evberia.ClientManager.LicenseManager
         private const string PLAYER_CAPTION = "player display window";
         private const string PLAYER_APP_NAME = "evberia player 9";
 
-        private const string PATH_TO_LOGS = @"evberia AG\evberia player 9\Logs";
+        private static readonly string PATH_TO_LOGS = Path.Combine("evberia AG", "evberia player 9", "Logs");
 
         // autostart constants
         private const string REGKEY_AUTORUN = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";

@@ -5,14 +5,8 @@ namespace evberia.ClientManager.LicenseManager
     public class SetupProfileSyntaxException : Exception
     {
         public SetupProfileSyntaxException (string msg)
+            : base(msg)
         {
-            Message = msg;
-        }
-
-        public string Message
-        {
-            get;
-            private set;
         }
     }
 }

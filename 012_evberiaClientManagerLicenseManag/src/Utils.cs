@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Net.NetworkInformation;
 using System.Text.RegularExpressions;
 using System.Security.Cryptography;
+using TimeZoneLibraryNet;
 
 namespace evberia.ClientManager.LicenseManager
 {
@@ -21,7 +22,7 @@ namespace evberia.ClientManager.LicenseManager
                 string path
                     = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
-                string profilePath = Path.Combine(path, @"evberia AG\evberia client service\TerminalProfile.xml");
+                string profilePath = Path.Combine(path, "evberia AG", "evberia client service", "TerminalProfile.xml");
                 return profilePath;
             }
         }
@@ -33,7 +34,7 @@ namespace evberia.ClientManager.LicenseManager
                 string path
                     = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
-                string profilePath = Path.Combine(path, @"evberia AG\evberia client service\License.lic");
+                string profilePath = Path.Combine(path, "evberia AG", "evberia client service", "License.lic");
                 return profilePath;
             }
         }
@@ -56,6 +57,35 @@ namespace evberia.ClientManager.LicenseManager
                 @"([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$";
             Regex expr = new Regex(pattern);
             return expr.IsMatch(email);
+        }
+
+        /// <summary>
+        /// The index of this computer's time zone in the time-zone table the server reads
+        /// (TimeZoneLibraryNet): the entry of the same zone id, else the first one with the same
+        /// UTC offsets in January and July; -1 if there is none.
+        /// </summary>
+        public static int GetTimeZoneIndex()
+        {
+            TimeZoneInfo local = TimeZoneInfo.Local;
+            DateTime january = new DateTime(DateTime.UtcNow.Year, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            DateTime july = january.AddMonths(6);
+            foreach (TimeZoneIndex entry in TimeZoneIndex.Table)
+            {
+                if (entry.IanaId == local.Id || entry.WindowsId == local.Id)
+                {
+                    return entry.Index;
+                }
+            }
+            foreach (TimeZoneIndex entry in TimeZoneIndex.Table)
+            {
+                TimeZoneInfo zone = entry.FindTimeZone();
+                if (zone != null && zone.GetUtcOffset(january) == local.GetUtcOffset(january)
+                    && zone.GetUtcOffset(july) == local.GetUtcOffset(july))
+                {
+                    return entry.Index;
+                }
+            }
+            return -1;
         }
 
         public static void DeleteLicense()

@@ -1,11 +1,12 @@
 using System;
 using System.Windows.Forms;
 
-using evberia.ClientManager.LicenseManager.TerminalServiceClient;
 using ProfileLibraryNet;
 
 namespace evberia.ClientManager.LicenseManager.Controls
 {
+	using evberia.ClientManager.LicenseManager.TerminalServiceClient;
+
 	/// <summary>
 	/// License manager main form.
 	/// </summary>

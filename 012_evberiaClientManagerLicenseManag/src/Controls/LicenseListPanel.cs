@@ -181,7 +181,8 @@ namespace evberia.ClientManager.LicenseManager.Controls
                 {
                     recordset.Close();
 
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(recordset);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(recordset))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(recordset);
                 }
             }
         }

@@ -20,6 +20,8 @@ namespace evberia.ClientManager.LicenseManager.Controls
         private IWizardPanel       m_PrevPanel  = null;
         private string             m_LicenseKey = "";
         private int                m_CustomerID = 0;
+        // set once this run has registered the terminal, so that a failure deletes only that one
+        private bool               m_TerminalRegistered = false;
 
         // Helper object for thread synchronization
         private Object m_LockObj = new Object();
@@ -56,8 +58,12 @@ namespace evberia.ClientManager.LicenseManager.Controls
         {
             if (! SaveLicense())
             {
-                string terminalID = m_TxtTerminalID.Text.Trim();
-                m_Parent.Client.DeleteTerminal(terminalID);
+                if (m_TerminalRegistered)
+                {
+                    string terminalID = m_TxtTerminalID.Text.Trim();
+                    m_Parent.Client.DeleteTerminal(terminalID);
+                    m_TerminalRegistered = false;
+                }
                 return null;
             }
 
@@ -157,7 +163,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
                         rs.Close();
                     }
 
-                    if (rs != null)
+                    if (rs != null && Marshal.IsComObject(rs))
                     {
                         Marshal.ReleaseComObject(rs);
                     }
@@ -225,7 +231,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
                     rs.Close();
                 }
 
-                if (rs != null)
+                if (rs != null && Marshal.IsComObject(rs))
                 {
                     Marshal.ReleaseComObject(rs);
                 }
@@ -276,6 +282,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
 
                         return false;
                     }
+                    m_TerminalRegistered = true;
                 }
                 catch(Exception err)
                 {
@@ -318,7 +325,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
                         rs2.Close();
                     }
 
-                    if (rs2 != null)
+                    if (rs2 != null && Marshal.IsComObject(rs2))
                     {
                         Marshal.ReleaseComObject(rs2);
                     }
@@ -388,7 +395,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
                         rs3.Close();
                     }
 
-                    if (rs3 != null)
+                    if (rs3 != null && Marshal.IsComObject(rs3))
                     {
                         Marshal.ReleaseComObject(rs3);
                     }
@@ -401,7 +408,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
                     rs.Close();
                 }
 
-                if (rs != null)
+                if (rs != null && Marshal.IsComObject(rs))
                 {
                     Marshal.ReleaseComObject(rs);
                 }

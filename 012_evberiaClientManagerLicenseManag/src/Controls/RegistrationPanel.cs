@@ -36,6 +36,8 @@ namespace evberia.ClientManager.LicenseManager.Controls
     private TextBox m_TxtPhone;
     private TextBox m_TxtEmail;
     private CheckBox m_ChkAcceptLicense;
+    private LinkLabel m_BtnPrivacyPolicy;
+    private LinkLabel linkLabel1;
     private Label label21;
     private Label label20;
     private Label label19;
@@ -249,6 +251,8 @@ namespace evberia.ClientManager.LicenseManager.Controls
       label14 = new Label();
       label13 = new Label();
       m_ChkAcceptLicense = new CheckBox();
+      m_BtnPrivacyPolicy = new LinkLabel();
+      linkLabel1 = new LinkLabel();
       m_TxtEmail = new TextBox();
       m_TxtPhone = new TextBox();
       m_CmbCountry = new ComboBox();
@@ -285,6 +289,8 @@ namespace evberia.ClientManager.LicenseManager.Controls
       m_Panel.Controls.Add(label14);
       m_Panel.Controls.Add(label13);
       m_Panel.Controls.Add(m_ChkAcceptLicense);
+      m_Panel.Controls.Add(m_BtnPrivacyPolicy);
+      m_Panel.Controls.Add(linkLabel1);
       m_Panel.Controls.Add(m_TxtEmail);
       m_Panel.Controls.Add(m_TxtPhone);
       m_Panel.Controls.Add(m_CmbCountry);
@@ -403,6 +409,26 @@ namespace evberia.ClientManager.LicenseManager.Controls
       m_ChkAcceptLicense.Text = "I want to create a 14-day trial license for 2 players.";
       m_ChkAcceptLicense.UseVisualStyleBackColor = true;
       m_ChkAcceptLicense.CheckedChanged += new EventHandler(m_ChkAcceptLicense_CheckedChanged);
+      //
+      // m_BtnPrivacyPolicy
+      //
+      m_BtnPrivacyPolicy.AutoSize = true;
+      m_BtnPrivacyPolicy.Location = new Point(43, 292);
+      m_BtnPrivacyPolicy.Name = "m_BtnPrivacyPolicy";
+      m_BtnPrivacyPolicy.TabIndex = 19;
+      m_BtnPrivacyPolicy.TabStop = true;
+      m_BtnPrivacyPolicy.Text = "Privacy policy";
+      m_BtnPrivacyPolicy.LinkClicked += new LinkLabelLinkClickedEventHandler(m_BtnPrivacyPolicy_LinkClicked);
+      //
+      // linkLabel1
+      //
+      linkLabel1.AutoSize = true;
+      linkLabel1.Location = new Point(151, 292);
+      linkLabel1.Name = "linkLabel1";
+      linkLabel1.TabIndex = 20;
+      linkLabel1.TabStop = true;
+      linkLabel1.Text = "Terms of service";
+      linkLabel1.LinkClicked += new LinkLabelLinkClickedEventHandler(linkLabel1_LinkClicked);
       //
       // m_TxtEmail
       //

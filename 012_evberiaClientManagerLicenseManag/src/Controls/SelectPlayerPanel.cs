@@ -158,7 +158,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
                 {
                     installations.Close();
                 }
-                if (installations != null)
+                if (installations != null && System.Runtime.InteropServices.Marshal.IsComObject(installations))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(installations);
                 }
@@ -169,7 +169,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
                     rst.Close();
                 }
 
-                if (rst != null)
+                if (rst != null && System.Runtime.InteropServices.Marshal.IsComObject(rst))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(rst);
                 }
@@ -245,7 +245,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
                     rst.Close();
                 }
 
-                if (rst != null)
+                if (rst != null && System.Runtime.InteropServices.Marshal.IsComObject(rst))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(rst);
                 }
