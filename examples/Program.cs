@@ -5,6 +5,8 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using evberia.ClientManager.LicenseManager.Common;
+using evberia.shared.AutoSetup.Common;
 using Kernel.MO;
 using Kernel.PresentationModel;
 using Kernel.UI;
@@ -26,8 +28,9 @@ namespace Examples
                 case "updater": return Updater(rest);
                 case "debug": return Debug(rest);
                 case "pellalin": return PellaLin(rest);
+                case "license": return License(rest);
             }
-            Console.Error.WriteLine("usage: examples.exe updater <startPath> | debug <message> | pellalin [folder]");
+            Console.Error.WriteLine("usage: examples.exe updater <startPath> | debug <message> | pellalin [folder] | license [setup.ini]");
             return 2;
         }
 
@@ -88,6 +91,23 @@ namespace Examples
             form.Shown += delegate { player.UpdateBounds(form.ClientRectangle); player.Play(); timer.Start(); };
             Application.Run(form);
             return 0;
+        }
+
+        // the host's part of the License Manager plug-in: load it, then show its wizard,
+        // or register the player unattended from the setup profile (INI) given
+        static int License(string[] args)
+        {
+            ILicenseManager lm = LicenseManagerAccessor.GetLicenseManager();
+            Console.WriteLine("connected: " + lm.IsConnected());
+            if (args.Length == 0)
+            {
+                lm.ShowLMConfig(null);
+                Console.WriteLine("connected: " + lm.IsConnected());
+                return 0;
+            }
+            bool done = lm.PerformAutoSetup(new AutoSetupConfig { SetupProfilePath = args[0] });
+            Console.WriteLine("registered: " + done);
+            return done ? 0 : 1;
         }
     }
 }
