@@ -25,7 +25,7 @@ namespace Tests
     /// <summary>The TerminalService stand-in on AspNetHost, on a free port, with its own site copy and store.</summary>
     public class TerminalServiceStandIn : IDisposable
     {
-        static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", ".."));
+        static readonly string Root = Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory).Parent.Parent.Parent.FullName;
         public readonly string Site = Path.Combine(Path.GetTempPath(), "tsnet-" + Guid.NewGuid().ToString("N"));
         public readonly int Port;
         readonly Process host;
