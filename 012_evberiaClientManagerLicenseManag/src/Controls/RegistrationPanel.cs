@@ -413,7 +413,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
       // m_BtnPrivacyPolicy
       //
       m_BtnPrivacyPolicy.AutoSize = true;
-      m_BtnPrivacyPolicy.Location = new Point(43, 292);
+      m_BtnPrivacyPolicy.Location = new Point(310, 271);
       m_BtnPrivacyPolicy.Name = "m_BtnPrivacyPolicy";
       m_BtnPrivacyPolicy.TabIndex = 19;
       m_BtnPrivacyPolicy.TabStop = true;
@@ -423,7 +423,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
       // linkLabel1
       //
       linkLabel1.AutoSize = true;
-      linkLabel1.Location = new Point(151, 292);
+      linkLabel1.Location = new Point(400, 271);
       linkLabel1.Name = "linkLabel1";
       linkLabel1.TabIndex = 20;
       linkLabel1.TabStop = true;
