@@ -53,9 +53,10 @@ namespace Tests
                 }
                 probe.Stop();
             }
-            host = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\" {2}",
+            // the host ends with this process: when its input closes, the shell stops it
+            host = Process.Start(new ProcessStartInfo("/bin/sh", string.Format("-c 'mono \"$0\" \"$1\" $2 2>/dev/null & read x; kill $!' \"{0}\" \"{1}\" {2}",
                 Path.Combine(Root, "stubs", "AspNetHost", "bin", "Debug", "AspNetHost.exe"), Site, Port))
-                { UseShellExecute = false, RedirectStandardOutput = true });
+                { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
             Assert.StartsWith("listening", host.StandardOutput.ReadLine());
         }
 
@@ -98,7 +99,7 @@ namespace Tests
 
         public void Dispose()
         {
-            host.Kill();
+            host.StandardInput.Close();
             host.WaitForExit();
             Directory.Delete(Site, true);
         }
