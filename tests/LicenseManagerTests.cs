@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -22,47 +20,25 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The TerminalService stand-in on AspNetHost, on a free port, with its own site copy and store.</summary>
-    public class TerminalServiceStandIn : IDisposable
+    /// <summary>The TerminalService stand-in in the served site: its URL, its store, its 012 client.</summary>
+    public class TerminalServiceStandIn
     {
-        static readonly string Root = Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory).Parent.Parent.Parent.FullName;
-        public readonly string Site = Path.Combine(Path.GetTempPath(), "tsnet-" + Guid.NewGuid().ToString("N"));
-        public readonly int Port;
-        readonly Process host;
+        readonly ServerFixture site;
 
-        public TerminalServiceStandIn()
+        public TerminalServiceStandIn(ServerFixture site)
         {
-            string source = Path.Combine(Root, "stubs", "TerminalServiceNet", "site");
-            Directory.CreateDirectory(Path.Combine(Site, "bin"));
-            Directory.CreateDirectory(Path.Combine(Site, "TerminalServiceNet"));
-            foreach (string dll in Directory.GetFiles(Path.Combine(source, "bin"), "*.dll"))
-                File.Copy(dll, Path.Combine(Site, "bin", Path.GetFileName(dll)));
-            foreach (string file in Directory.GetFiles(Path.Combine(source, "TerminalServiceNet")))
-                File.Copy(file, Path.Combine(Site, "TerminalServiceNet", Path.GetFileName(file)));
-            // the profile keeps ports as short: a free one below 32768
-            for (Random random = new Random(); Port == 0; )
-            {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, random.Next(20000, 32767));
-                try
-                {
-                    probe.Start();
-                    Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                }
-                catch (SocketException)
-                {
-                }
-                probe.Stop();
-            }
-            // the host ends with this process: when its input closes, the shell stops it
-            host = Process.Start(new ProcessStartInfo("/bin/sh", string.Format("-c 'mono \"$0\" \"$1\" $2 2>/dev/null & read x; kill $!' \"{0}\" \"{1}\" {2}",
-                Path.Combine(Root, "stubs", "AspNetHost", "bin", "Debug", "AspNetHost.exe"), Site, Port))
-                { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
-            Assert.StartsWith("listening", host.StandardOutput.ReadLine());
+            this.site = site;
+            File.Delete(Path.Combine(site.SiteFolder, "App_Data", "TerminalService", "terminals.xml"));
+        }
+
+        public int Port
+        {
+            get { return site.Port; }
         }
 
         public string Url
         {
-            get { return "http://127.0.0.1:" + Port + "/TerminalServiceNet/TerminalServiceNet.asmx"; }
+            get { return site.Url + "TerminalServiceNet/TerminalServiceNet.asmx"; }
         }
 
         /// <summary>The 012 proxy, signed in as the user of the stand-in's settings.</summary>
@@ -82,11 +58,6 @@ namespace Tests
             Assert.Equal(0, errCode);
         }
 
-        public void ClearStore()
-        {
-            File.Delete(Path.Combine(Site, "TerminalServiceNet", "store", "terminals.xml"));
-        }
-
         public List<string> Terminals()
         {
             string xml;
@@ -96,27 +67,20 @@ namespace Tests
                 ids.Add((string)rs.Fields["terminal_id"].Value);
             return ids;
         }
-
-        public void Dispose()
-        {
-            host.StandardInput.Close();
-            host.WaitForExit();
-            Directory.Delete(Site, true);
-        }
     }
 
     // 001/012 License Manager, 002 terminal service client, against the TerminalService stand-in
-    public class LicenseManagerTests : IClassFixture<TerminalServiceStandIn>, IDisposable
+    [Collection("Server")]
+    public class LicenseManagerTests : IDisposable
     {
         static readonly string Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "evberia AG", "evberia client service");
         static readonly string ProfileFile = Path.Combine(Folder, "TerminalProfile.xml");
         static readonly string LicenseFile = Path.Combine(Folder, "License.lic");
         readonly TerminalServiceStandIn server;
 
-        public LicenseManagerTests(TerminalServiceStandIn server)
+        public LicenseManagerTests(ServerFixture site)
         {
-            this.server = server;
-            server.ClearStore();
+            server = new TerminalServiceStandIn(site);
             Dispose();
         }
 

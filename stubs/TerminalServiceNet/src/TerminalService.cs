@@ -1,12 +1,13 @@
 // Stands in for the TerminalService server (/TerminalServiceNet/TerminalServiceNet.asmx), which is not in
 // the sources. It is a licence server, so it refuses every licence operation: it holds no licence and
-// makes none. Sign-in accepts the one user and password of its settings (TerminalServiceNet.config).
+// makes none. Sign-in accepts the one user and password of its settings (Web.config beside the .asmx).
 // Terminal operations work on its own store: one XML file (terminals.xml) in the store folder.
 using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Web;
+using System.Web.Configuration;
+using System.Web.Hosting;
 using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Xml.Linq;
@@ -232,21 +233,15 @@ namespace TerminalServiceNet
             return store.Elements().FirstOrDefault(t => (string)t.Attribute("id") == terminalID);
         }
 
-        private static string SettingsFolder
-        {
-            get { return Path.Combine(HttpRuntime.AppDomainAppPath, "TerminalServiceNet"); }
-        }
-
-        /// <summary>A value of TerminalServiceNet.config, beside the .asmx.</summary>
+        /// <summary>A value of the settings (appSettings key TerminalService + key).</summary>
         private static string Setting(string key)
         {
-            XDocument settings = XDocument.Load(Path.Combine(SettingsFolder, "TerminalServiceNet.config"));
-            return settings.Root.Elements("add").Where(e => (string)e.Attribute("key") == key).Select(e => (string)e.Attribute("value")).First();
+            return WebConfigurationManager.AppSettings["TerminalService" + key];
         }
 
         private static string StoreFile
         {
-            get { return Path.Combine(Path.Combine(SettingsFolder, Setting("Store")), "terminals.xml"); }
+            get { return Path.Combine(HostingEnvironment.MapPath(Setting("Store")), "terminals.xml"); }
         }
 
         private static XElement LoadStore()
