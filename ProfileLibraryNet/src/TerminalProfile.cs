@@ -21,6 +21,7 @@ namespace ProfileLibraryNet
         DesktopProtection DesktopProtection { get; }
         ProfileCollection<ApplicationProfile> Applications { get; }
         Autostart Autostart { get; }
+        Screenshot Screenshot { get; }
         Recordset ExportData();
         string ExtractPathString(string path, string defaultValue);
         void Load(string path, string password);
@@ -64,6 +65,7 @@ namespace ProfileLibraryNet
         public DesktopProtection DesktopProtection { get; } = new DesktopProtectionClass();
         public ProfileCollection<ApplicationProfile> Applications { get; } = new ProfileCollection<ApplicationProfile>("KioskApplication", () => new ApplicationProfileClass());
         public Autostart Autostart { get; } = new Autostart();
+        public Screenshot Screenshot { get; } = new Screenshot();
 
         /// <summary>
         /// The profile as a recordset of (name, value) rows, one per saved value, named by its place in the

@@ -1,0 +1,2 @@
+<%-- Stands in for the TerminalService server (see src/TerminalService.cs). --%>
+<%@ WebService Language="C#" Class="TerminalServiceNet.TerminalService, TerminalServiceNet" %>
