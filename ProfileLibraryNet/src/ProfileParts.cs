@@ -85,6 +85,17 @@ namespace ProfileLibraryNet
         }
     }
 
+    /// <summary>
+    /// The terminal's screenshot settings for the host (ILicenseManager.Get/SetScreenshotSettings):
+    /// on or off, the period between two screenshots, and the application whose window is taken.
+    /// </summary>
+    public class Screenshot
+    {
+        public bool Enabled { get; set; }
+        public int Period { get; set; }
+        public string Application { get; set; } = "";
+    }
+
     public interface IDesktopProtection
     {
         int EnableAppMonitoringShortcutKey { get; set; }

@@ -1,5 +1,6 @@
+using System;
 using System.Data;
-using System.Data.SqlClient;
+using Npgsql;
 
 namespace evberia.ClientManager.DataAccess.MsSqlBroker
 {
@@ -7,7 +8,7 @@ namespace evberia.ClientManager.DataAccess.MsSqlBroker
   {
     public static IDbConnection GetDbConnection()
     {
-      return new SqlConnection(DbRequests.ConnectionString);
+      return new NpgsqlConnection(DbRequests.ConnectionString);
     }
   }
 }
