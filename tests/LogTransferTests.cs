@@ -59,7 +59,7 @@ namespace Tests
             TerminalProfileClass profile = new TerminalProfileClass();
             profile.FileServer.Url = "127.0.0.1";
             profile.FileServer.Port = (short)site.Port;
-            profile.TerminalServer.User = "terminal";
+            profile.TerminalServer.User = "demo";
             profile.TerminalServer.Password = password;
             profile.Logging.EnableTransfer = enable;
             profile.Logging.TransferServiceLog = true;
@@ -108,7 +108,7 @@ namespace Tests
         {
             byte[][] contents = Array.ConvertAll(Due, name => File.ReadAllBytes(Path.Combine(data, name)));
             LogTransferClient client = new LogTransferClient();
-            client.Init(terminal, data, data, Profile(true, "secret", Now), errorLog);
+            client.Init(terminal, data, data, Profile(true, "demo", Now), errorLog);
             Run(client, () => File.Exists(Stored("player.log")), 20);
 
             AssertSent(true);
@@ -149,15 +149,15 @@ namespace Tests
         public void NothingIsSentWhileTransferIsOffAndSetPropertiesTakesEffect()
         {
             LogTransferClient client = new LogTransferClient();
-            client.Init(terminal, data, data, Profile(false, "secret", Now), errorLog);
+            client.Init(terminal, data, data, Profile(false, "demo", Now), errorLog);
             Run(client, () => false, 1);
             AssertSent(false);
 
-            client.SetProperties(Profile(true, "secret", (Now + 30) % 1440));
+            client.SetProperties(Profile(true, "demo", (Now + 30) % 1440));
             Run(client, () => false, 1);
             AssertSent(false);
 
-            client.SetProperties(Profile(true, "secret", Now));
+            client.SetProperties(Profile(true, "demo", Now));
             Run(client, () => File.Exists(Stored("player.log")), 20);
             AssertSent(true);
         }

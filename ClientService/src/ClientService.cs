@@ -2,10 +2,13 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using ProfileLibraryNet;
 using ClientLibraryNet;
 using evberia.ClientManager.ClientEngineNet;
+using evberia.ClientManager.TerminalServiceClient;
 
 namespace evberia.ClientManager.ClientService
 {
@@ -31,6 +34,7 @@ namespace evberia.ClientManager.ClientService
         private ErrorLogObject errorLog;
         private ClientEngine engine;
         private LogTransferClient.LogTransferClient logTransfer;
+        private TerminalServiceNetClient terminalService;
         private bool engineLoaded;
         private DateTime lastContentCheck = DateTime.MinValue;
         private DateTime lastScreenshot = DateTime.MinValue;
@@ -85,6 +89,18 @@ namespace evberia.ClientManager.ClientService
                 errorLog.LogError(ErrorType.etError, ErrorSource, 0, "Content engine not loaded: " + e.Message);
             }
 
+            terminalService = new TerminalServiceNetClient();
+            terminalService.URL = profile.TerminalServer.Url;
+            terminalService.Port = profile.TerminalServer.Port;
+            terminalService.CallPath = profile.TerminalServer.CallPath;
+            terminalService.User = profile.TerminalServer.User;
+            terminalService.Password = profile.TerminalServer.Password;
+            terminalService.UseProxy = profile.Connection.UseProxy;
+            terminalService.ProxyAddress = profile.Connection.ProxyServer.Url;
+            terminalService.ProxyPort = profile.Connection.ProxyServer.Port;
+            terminalService.ProxyUser = profile.Connection.ProxyServer.User;
+            terminalService.ProxyPassword = profile.Connection.ProxyServer.Password;
+
             logTransfer = new LogTransferClient.LogTransferClient();
             logTransfer.Init(terminalID, applicationDir, dataDir, profile, errorLog);
             logTransfer.Start();
@@ -96,6 +112,7 @@ namespace evberia.ClientManager.ClientService
         public void Tick()
         {
             DateTime now = DateTime.Now;
+            CallTerminalService();
             if (!engineLoaded)
                 return;
 
@@ -123,6 +140,29 @@ namespace evberia.ClientManager.ClientService
             logTransfer.Stop();
             engine.Close();
             errorLog.LogError(ErrorType.etInfo, ErrorSource, 0, "Client service stopped");
+        }
+
+        // the keep-alive call to the terminal server: it answers with its time
+        private void CallTerminalService()
+        {
+            try
+            {
+                string serverTime;
+                terminalService.CallService(terminalID, LocalAddress(), 0, 0, 0, new short[0], null, out serverTime);
+                errorLog.LogError(ErrorType.etInfo, ErrorSource, 0, "Terminal server time: " + serverTime);
+            }
+            catch (Exception e)
+            {
+                errorLog.LogError(ErrorType.etError, ErrorSource, 0, "Terminal server call failed: " + e.Message);
+            }
+        }
+
+        private static string LocalAddress()
+        {
+            foreach (IPAddress address in Dns.GetHostAddresses(Dns.GetHostName()))
+                if (address.AddressFamily == AddressFamily.InterNetwork)
+                    return address.ToString();
+            return "";
         }
 
         // the primary screen as TerminalScreenshot.jpg in the data folder, which the engine uploads
