@@ -8,8 +8,6 @@ namespace evberia.ClientManager.ClientEngineNet
 	using evberia.ClientManager.ContentRepository.Adapters;
 	using evberia.ClientManager.ContentRepository.Tasks;
 	using evberia.ClientManager.ContentRepository.FileServiceNet;
-	using ComponentAce.Compression.Archiver;
-	using ComponentAce.Compression.ZipForge;
 	using iTechSoftware.ITLogLib2;
 
 	/// <summary>
@@ -147,22 +145,7 @@ namespace evberia.ClientManager.ClientEngineNet
 				difference.Load(differenceDir);
 				new RepositoryController().MergeDifference(difference, differenceDir, unitDir);
 
-				using (ZipForge archiver = new ZipForge())
-				{
-					archiver.UnicodeFilenames = true;
-					archiver.Zip64Mode = Zip64Mode.Auto;
-					archiver.FileName = Globals.MakePath(downloadPath, unit);
-					archiver.OpenArchive(FileMode.Create);
-					try
-					{
-						archiver.BaseDir = unitDir;
-						archiver.AddFiles("*.*");
-					}
-					finally
-					{
-						archiver.CloseArchive();
-					}
-				}
+				evberia.ClientManager.ContentRepository.Utils.Packer.Packer.PackFiles(Globals.MakePath(downloadPath, unit), unitDir);
 				ClientUnit.DeleteDirectory(differenceDir);
 				File.Delete(differenceFile);
 				return true;

@@ -48,22 +48,8 @@ namespace evberia.ClientManager.ContentRepository
 						FileDelete((string)unpacked[i]);
 				diff.Save(tempRoot);
 
-				using (ZipForge arc = new ZipForge())
-				{
-					arc.FileName = diffFile;
-					arc.Zip64Mode = Zip64Mode.Auto;
-					arc.UnicodeFilenames = true;
-					arc.OpenArchive(FileMode.Create);
-					try
-					{
-						arc.BaseDir = tempRoot;
-						arc.AddFiles("*.*");
-					}
-					finally
-					{
-						arc.CloseArchive();
-					}
-				}
+				Utils.Packer.Packer.PackFiles(diffFile, tempRoot);
+
 			}
 			finally
 			{

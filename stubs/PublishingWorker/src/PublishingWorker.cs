@@ -11,8 +11,6 @@
 using System;
 using System.IO;
 using System.Threading;
-using ComponentAce.Compression.Archiver;
-using ComponentAce.Compression.ZipForge;
 using evberia.ClientManager.ContentRepository;
 using SecUtil;
 
@@ -141,22 +139,7 @@ namespace PublishingWorker
                 UnitDifference difference = new UnitDifference();
                 difference.Load(diffFolder);
                 controller.MergeDifference(difference, diffFolder, unitFolder);
-                using (ZipForge archive = new ZipForge())
-                {
-                    archive.FileName = dest;
-                    archive.Zip64Mode = Zip64Mode.Auto;
-                    archive.UnicodeFilenames = true;
-                    archive.OpenArchive(FileMode.Create);
-                    try
-                    {
-                        archive.BaseDir = unitFolder;
-                        archive.AddFiles("*.*");
-                    }
-                    finally
-                    {
-                        archive.CloseArchive();
-                    }
-                }
+                evberia.ClientManager.ContentRepository.Utils.Packer.Packer.PackFiles(dest, unitFolder);
             }
             finally
             {

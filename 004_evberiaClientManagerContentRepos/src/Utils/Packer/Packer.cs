@@ -32,6 +32,27 @@ namespace evberia.ClientManager.ContentRepository.Utils.Packer
          }
       }
 
+      public static void PackFiles(string outputFile, string dir)
+      {
+         using (ZipForge zf = new ZipForge())
+         {
+            zf.Zip64Mode = Zip64Mode.Auto;
+            zf.FileName = outputFile;
+            zf.UnicodeFilenames = true;
+
+            zf.OpenArchive(FileMode.Create);
+            try
+            {
+               zf.BaseDir = dir;
+               zf.AddFiles("*.*");
+            }
+            finally
+            {
+               zf.CloseArchive();
+            }
+         }
+      }
+
       public static void GetDirectoryFiles(string dir, ArrayList files)
       {
          files.AddRange(Directory.GetFiles(dir));
