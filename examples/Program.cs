@@ -17,7 +17,9 @@ namespace Examples
             if (example == null || example.Name == "Main")
             {
                 Console.Error.WriteLine("usage: examples.exe <example> [arguments], examples: " + string.Join(", ",
-                    typeof(Program).GetMethods(BindingFlags.Static | BindingFlags.NonPublic).Where(m => m.Name != "Main").Select(m => m.Name.ToLower())));
+                    typeof(Program).GetMethods(BindingFlags.Static | BindingFlags.NonPublic)
+                    .Where(m => m.Name != "Main" && m.GetParameters().Select(p => p.ParameterType).SequenceEqual(new[] { typeof(string[]) }))
+                    .Select(m => m.Name.ToLower())));
                 return 2;
             }
             return (int)example.Invoke(null, new object[] { args.Skip(1).ToArray() });
