@@ -60,6 +60,8 @@ namespace Examples
                 state = service.CheckPublishingState(new CheckPublishingStateQuery { Guid = guid });
             } while (state.State == PublishingState.Processing);
             Console.WriteLine("published: " + state.State + " " + state.Text);
+            if (state.State != PublishingState.Done)
+                return 1;
 
             version = UnitVersion(service, unit);
             Directory.CreateDirectory(into);

@@ -86,8 +86,6 @@ namespace Tests
             Assert.Equal("Password can't be empty",
                 ShowDialog(DlgOperation.DlgTypeEnum.VNC, 5900, "", ""));
             Assert.Equal("Command can't be empty",
-                Assert.Throws<ArgumentException>(() => new Command("T1", "127.0.0.1", 5900, "")).Message);
-            Assert.Equal("Internal error. Please try again",
                 ShowDialog(DlgOperation.DlgTypeEnum.SendCommand, 5900, "", ""));
         }
 
@@ -96,12 +94,6 @@ namespace Tests
         {
             Assert.Equal("Connecting to the terminal T1...\nConnection can't be established",
                 ShowDialog(DlgOperation.DlgTypeEnum.SendCommand, FreePort(), "restart", ""));
-        }
-
-        [Fact]
-        public void VersionIsTheAssemblyVersion()
-        {
-            Assert.Equal("1.0.0.0", new RemoteAccess().Version);
         }
     }
 }

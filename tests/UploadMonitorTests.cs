@@ -144,13 +144,14 @@ namespace Tests
             Publish(upload);
             Assert.Equal(sent, File.ReadAllBytes(Repository("shop", "site.zip,1")));
 
-            // the next version, against the files of the server's: the changed file and the list of changes
-            File.WriteAllText(Path.Combine(unit, "index.html"), "hello again");
+            // the next version, against the files of the server's: the new and changed files (capitals in their names) and the list of changes
+            File.WriteAllText(Path.Combine(unit, "NewPage.html"), "new");
+            File.WriteAllText(Path.Combine(unit, "img", "Photo.jpg"), "changed");
             Upload(2, unit);
             upload = Directory.GetFiles(Repository("Temp"), "site.*", SearchOption.AllDirectories).Single();
-            Assert.Equal(@"site.diff \index.html \unitdifference.xml", Path.GetFileName(upload) + " " + string.Join(" ", Entries(upload)));
+            Assert.Equal(@"site.diff \img\photo.jpg \newpage.html \unitdifference.xml", Path.GetFileName(upload) + " " + string.Join(" ", Entries(upload)));
             Publish(upload);
-            Assert.Equal(new[] { @"\img\photo.jpg", @"\index.html" }, Entries(Repository("shop", "site.zip,2")));
+            Assert.Equal(new[] { @"\img\photo.jpg", @"\index.html", @"\newpage.html" }, Entries(Repository("shop", "site.zip,2")));
         }
 
         [Fact]

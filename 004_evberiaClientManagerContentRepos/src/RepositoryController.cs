@@ -361,6 +361,7 @@ namespace evberia.ClientManager.ContentRepository
 							string fileName = entry.FileName;
                             if (fileName.StartsWith(@"\"))
                                 fileName = entry.FileName.Substring(1).Replace('\\', Path.DirectorySeparatorChar);
+							fileName = StoredFileName(diffolder, fileName);
 							
 							string src = Path.Combine(diffolder, fileName);
 							string dest = Path.Combine(unitfolder, fileName);
@@ -380,6 +381,7 @@ namespace evberia.ClientManager.ContentRepository
 							string fileName = entry.FileName;
                             if (fileName.StartsWith(@"\"))
                                 fileName = entry.FileName.Substring(1).Replace('\\', Path.DirectorySeparatorChar);
+							fileName = StoredFileName(unitfolder, fileName);
 
 							string dest = Path.Combine(unitfolder, fileName);
 							FileDelete(dest);
@@ -755,6 +757,16 @@ namespace evberia.ClientManager.ContentRepository
 			Directory.Delete(path, true);
 		}
 
+
+		// the name of the file under folder as it is spelled there: difference entries keep their names lower-cased
+		static string StoredFileName(string folder, string fileName)
+		{
+			string path = Path.Combine(folder, fileName);
+			foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+				if (string.Equals(file, path, StringComparison.OrdinalIgnoreCase))
+					return file.Substring(path.Length - fileName.Length);
+			return fileName;
+		}
 
 		void FileDelete(string dest)
 		{

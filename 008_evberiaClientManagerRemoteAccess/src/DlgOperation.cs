@@ -189,6 +189,10 @@ namespace evberia.ClientManager.RemoteAccess
 						Invoke(m_ShowMessage, new object[]{"Unknown dialog type", true});
 				}
 			}
+			catch(ArgumentException ae)
+			{
+				Invoke(m_ShowMessage, new object[]{ae.Message, true});
+			}
 			catch
 			{
 				ShowMessage("Internal error. Please try again",true);

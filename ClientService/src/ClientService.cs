@@ -61,11 +61,6 @@ namespace evberia.ClientManager.ClientService
             dataDir = Path.GetDirectoryName(this.profilePath) + Path.DirectorySeparatorChar;
         }
 
-        public ErrorLogObject ErrorLog
-        {
-            get { return errorLog; }
-        }
-
         /// <summary>
         /// Loads the profile, opens the error log (TS-date.log in the data folder) and starts the content engine.
         /// </summary>
@@ -138,7 +133,8 @@ namespace evberia.ClientManager.ClientService
         public void Stop()
         {
             logTransfer.Stop();
-            engine.Close();
+            if (engineLoaded)
+                engine.Close();
             errorLog.LogError(ErrorType.etInfo, ErrorSource, 0, "Client service stopped");
         }
 
