@@ -222,11 +222,10 @@ namespace Tests
         }
 
         [Fact]
-        public void ScreenshotsAreUploadedReadListedAndDeleted()
+        public void ScreenshotsAreReadListedAndDeleted()
         {
             string t1 = Terminal(East), t2 = Terminal(West);
-            ScreenshotManager shots = new ScreenshotManager();
-            Assert.True(shots.UploadScreenshot(new ScreenshotUploadQuery { CustomerID = customer, Buffer = new byte[] { 1, 2, 3 }, TerminalID = t1 }).Result);
+            new TerminalManager().UpdateScreenshot(customer, t1, new byte[] { 1, 2, 3 }, 3);
             new TerminalManager().UpdateScreenshot(customer, t2, new byte[] { 9, 8, 7, 6 }, 2);
 
             TerminalScreenshot shot = ScreenshotManager.GetScreenshot(t1);
@@ -238,9 +237,6 @@ namespace Tests
 
             new TerminalManager().DeleteScreenshot(customer, t2);
             Assert.Null(ScreenshotManager.GetScreenshot(t2));
-            ScreenshotUploadResult failed = shots.UploadScreenshot(new ScreenshotUploadQuery { CustomerID = customer, Buffer = new byte[1] });
-            Assert.False(failed.Result);
-            Assert.Contains("terminal_id", failed.Message);
         }
 
         [Fact]

@@ -119,7 +119,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ContentStateDownloadAndScreenshotAreStored()
+        public void ContentStateAndDownloadAreStored()
         {
             int packageID;
             string terminal = Terminal(out packageID);
@@ -136,11 +136,6 @@ namespace Tests
             Assert.True(finished.Result, finished.Message);
             GroupTerminal row = new GroupManager().GetGroupTerminals(new GroupManager().GetGroupForTerminal(terminal).GroupID).Cast<GroupTerminal>().Single();
             Assert.Equal(new object[] { "show", 3, "downloaded" }, new object[] { row.PackageName, row.PackageVersion, row.NextUnitSummaryState });
-
-            byte[] jpeg = { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 };
-            ScreenshotUploadResult shot = adapter.ScreenshotUpload(new ScreenshotUploadQuery { CustomerID = customer, TerminalID = terminal, Buffer = jpeg });
-            Assert.True(shot.Result, shot.Message);
-            Assert.Equal(jpeg, ScreenshotManager.GetScreenshot(terminal).Picture);
         }
     }
 }

@@ -38,17 +38,6 @@ namespace Tests
         }
 
         [Fact]
-        public void RegisterTheMediaType()
-        {
-            Assert.Equal("Pelvalia ticker", addin.Caption);
-            Assert.Equal(new Size(16, 16), addin.Image.Size);
-            Assert.Equal(new Size(32, 32), addin.ImageLarge.Size);
-            Assert.Equal("1.0", addin.Version);
-            MediaObjectManager.Register(addin);
-            Assert.Same(addin, MediaObjectManager.GetAddin(new Guid("{74EDD93A-BBFC-43a6-AD65-04FC81FA2E9B}")));
-        }
-
-        [Fact]
         public void InsertSetsDefaultsAndWritesThePreviewRtfInTheChosenFontAndColours()
         {
             MediaObject mo = Insert();

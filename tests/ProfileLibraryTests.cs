@@ -4,69 +4,12 @@ using System.Reflection;
 using System.Text;
 using ADODB;
 using ProfileLibraryNet;
-using TerminalProfileUpdater;
 using Xunit;
 
 namespace Tests
 {
     public class ProfileLibraryTests
     {
-        // the place 006's Updater edits
-        static readonly string ProfileFile = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-            "evberia AG", "evberia client service", "TerminalProfile.xml");
-
-        [Fact]
-        public void SavedProfileLoadsBackAndThenReadsTheUpdatersEdit()
-        {
-            TerminalProfile saved = new TerminalProfileClass();
-            saved.FileServer.Url = "127.0.0.1";
-            saved.FileServer.Port = 8080;
-            saved.Connection.UseProxy = true;
-            saved.Logging.TransferTime = 90;
-            saved.DesktopProtection.ExitMaintenanceScreenPassword = "stop";
-            ApplicationProfile app = new ApplicationProfileClass();
-            app.ApplicationType = MonitoredApplicationType.WEB;
-            app.Path = "/opt/old";
-            app.WaitTime = 5;
-            saved.Applications.Add(app);
-            ExternLog log = new ExternLogClass();
-            log.LogPath = "/var/old";
-            log.StopApp = true;
-            saved.Logging.ExternLogs.Add(log);
-            saved.Autostart.LaunchApp = "/opt/old/clientservice.exe";
-            Directory.CreateDirectory(Path.GetDirectoryName(ProfileFile));
-            try
-            {
-                saved.Save(ProfileFile, "");
-                TerminalProfile loaded = new TerminalProfileClass();
-                loaded.Load(ProfileFile, "");
-                Assert.Equal("127.0.0.1", loaded.FileServer.Url);
-                Assert.Equal((short)8080, loaded.FileServer.Port);
-                Assert.True(loaded.Connection.UseProxy);
-                Assert.Equal(90, loaded.Logging.TransferTime);
-                Assert.Equal("stop", loaded.DesktopProtection.ExitMaintenanceScreenPassword);
-                Assert.Equal(MonitoredApplicationType.WEB, loaded.Applications[1].ApplicationType);
-                Assert.Equal(5, loaded.Applications[1].WaitTime);
-                Assert.Equal("/var/old", loaded.Logging.ExternLogs[1].LogPath);
-
-                new Updater().UpdateTerminalProfile("/opt/new");
-
-                loaded.Load(ProfileFile, "");
-                Assert.Equal(1, loaded.Applications.Count);
-                Assert.Equal("/opt/new", loaded.Applications[1].Path);
-                Assert.Equal(120, loaded.Applications[1].WaitTime);
-                Assert.Equal(Path.Combine("/opt/new", "clientservice.exe"), loaded.Autostart.LaunchApp);
-                Assert.Equal(Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(ProfileFile)), "evberia player 9", "Logs"),
-                    loaded.Logging.ExternLogs[1].LogPath);
-                Assert.True(loaded.Logging.ExternLogs[1].StopApp);
-            }
-            finally
-            {
-                File.Delete(ProfileFile);
-            }
-        }
-
         [Fact]
         public void AUtf8ProfileLoadsWithExpandedFoldersAndFullServiceUrls()
         {

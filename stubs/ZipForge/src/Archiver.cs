@@ -1,5 +1,5 @@
 // Stands in for ComponentAce ZipForge.NET (namespace ComponentAce.Compression.Archiver): the archive
-// item, the progress delegates and the enums that the callers name.
+// item, the progress delegate and the enums that the callers name.
 using System;
 using System.IO;
 
@@ -29,15 +29,11 @@ namespace ComponentAce.Compression.Archiver
         End
     }
 
-    /// <summary>Base of the archiver: holds the progress delegate types.</summary>
+    /// <summary>Base of the archiver: holds the progress delegate type.</summary>
     public abstract class ArchiverForgeBase
     {
         /// <summary>Progress of the whole operation, 0-100; setting cancel stops it.</summary>
         public delegate void OnOverallProgressDelegate(object sender, double progress, TimeSpan timeElapsed,
-            TimeSpan timeLeft, ProcessOperation operation, ProgressPhase progressPhase, ref bool cancel);
-
-        /// <summary>Progress of one file, 0-100; setting cancel stops the operation.</summary>
-        public delegate void OnFileProgressDelegate(object sender, string fileName, double progress, TimeSpan timeElapsed,
             TimeSpan timeLeft, ProcessOperation operation, ProgressPhase progressPhase, ref bool cancel);
     }
 

@@ -1,14 +1,13 @@
 // Stands in for ComponentAce ZipForge.NET (class ComponentAce.Compression.ZipForge.ZipForge), written
-// over System.IO.Compression: open or create a zip file, add the files of a folder tree, extract it
-// with folders and file times, list its entries, and report progress (cancel stops the operation
-// where it is; the caller's own checks then see why).
+// over System.IO.Compression: open or create a zip file, add the files of a folder tree (reporting
+// progress; cancel stops it where it is and the caller's own checks then see why), extract it with
+// folders and file times, and list its entries. Every caller passes the mask "*.*": all files.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
-using System.Text.RegularExpressions;
 using ComponentAce.Compression.Archiver;
 
 namespace ComponentAce.Compression.ZipForge
@@ -27,17 +26,16 @@ namespace ComponentAce.Compression.ZipForge
         public string BaseDir { get; set; }
 
         public event OnOverallProgressDelegate OnOverallProgress;
-        public event OnFileProgressDelegate OnFileProgress;
 
         public ZipForge()
         {
             BaseDir = string.Empty;
         }
 
-        /// <summary>Open (Open, OpenOrCreate on an existing file) or create (Create, CreateNew) FileName.</summary>
+        /// <summary>Open (Open) or create (Create) FileName.</summary>
         public void OpenArchive(FileMode mode)
         {
-            if (mode == FileMode.Open || (mode == FileMode.OpenOrCreate && File.Exists(FileName)))
+            if (mode == FileMode.Open)
                 Open(new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.Read), ZipArchiveMode.Read);
             else
                 Open(new FileStream(FileName, mode, FileAccess.ReadWrite, FileShare.None), ZipArchiveMode.Create);
@@ -70,59 +68,36 @@ namespace ComponentAce.Compression.ZipForge
             CloseArchive();
         }
 
-        /// <summary>Adds the files under BaseDir (plus the mask's folder part) whose names match the
-        /// mask, in all subfolders, named by their path relative to BaseDir.</summary>
+        /// <summary>Adds the files under BaseDir, in all subfolders, named by their path relative to BaseDir.</summary>
         public void AddFiles(string fileMask)
         {
-            if (m_Archive.Mode == ZipArchiveMode.Read)
-            {
-                m_Archive.Dispose();
-                Open(new FileStream(FileName, FileMode.Open, FileAccess.ReadWrite, FileShare.None), ZipArchiveMode.Update);
-            }
-            string baseDir = Path.GetFullPath(BaseDir.Length > 0 ? BaseDir : ".");
-            string dir = Path.Combine(baseDir, Path.GetDirectoryName(fileMask));
-            string mask = Path.GetFileName(fileMask);
-            string root = dir.StartsWith(baseDir) ? baseDir : dir;
-
-            List<string> files = new List<string>();
-            foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
-                if (Matches(mask, Path.GetFileName(file)))
-                    files.Add(file);
+            string root = Path.GetFullPath(BaseDir.Length > 0 ? BaseDir : ".");
+            string[] files = Directory.GetFiles(root, "*", SearchOption.AllDirectories);
             long total = 0, done = 0;
             foreach (string file in files)
                 total += new FileInfo(file).Length;
 
             Stopwatch clock = Stopwatch.StartNew();
-            if (!Progress(null, 0, 0, 0, 0, clock, ProcessOperation.Add, ProgressPhase.Start))
+            if (!Progress(0, 0, clock, ProgressPhase.Start))
                 return;
             foreach (string file in files)
             {
                 string name = file.Substring(root.Length).TrimStart('\\', '/').Replace('\\', '/');
-                if (m_Archive.Mode == ZipArchiveMode.Update && m_Archive.GetEntry(name) != null)
-                    m_Archive.GetEntry(name).Delete();
                 ZipArchiveEntry entry = m_Archive.CreateEntry(name, CompressionLevel.Optimal);
                 entry.LastWriteTime = File.GetLastWriteTime(file);
                 using (Stream source = File.OpenRead(file))
                 using (Stream target = entry.Open())
-                    if (!Copy(source, target, name, ref done, total, clock, ProcessOperation.Add))
+                    if (!Copy(source, target, ref done, total, clock))
                         return;
             }
-            Progress(null, 0, 0, done, total, clock, ProcessOperation.Add, ProgressPhase.End);
+            Progress(done, total, clock, ProgressPhase.End);
         }
 
-        /// <summary>Extracts the entries whose names match the mask under BaseDir, creating their
-        /// folders, overwriting files and setting their times as stored.</summary>
+        /// <summary>Extracts the entries under BaseDir, creating their folders, overwriting files and
+        /// setting their times as stored.</summary>
         public void ExtractFiles(string fileMask)
         {
-            List<ZipArchiveEntry> entries = Select(fileMask);
-            long total = 0, done = 0;
-            foreach (ZipArchiveEntry entry in entries)
-                total += entry.Length;
-
-            Stopwatch clock = Stopwatch.StartNew();
-            if (!Progress(null, 0, 0, 0, 0, clock, ProcessOperation.Extract, ProgressPhase.Start))
-                return;
-            foreach (ZipArchiveEntry entry in entries)
+            foreach (ZipArchiveEntry entry in m_Archive.Entries)
             {
                 string path = Path.Combine(BaseDir, entry.FullName.Replace('\\', '/').TrimStart('/').Replace('/', Path.DirectorySeparatorChar));
                 if (IsDirectory(entry))
@@ -135,17 +110,15 @@ namespace ComponentAce.Compression.ZipForge
                     Directory.CreateDirectory(folder);
                 using (Stream source = entry.Open())
                 using (Stream target = new FileStream(path, FileMode.Create, FileAccess.Write))
-                    if (!Copy(source, target, entry.FullName, ref done, total, clock, ProcessOperation.Extract))
-                        return;
+                    source.CopyTo(target);
                 File.SetLastWriteTime(path, entry.LastWriteTime.DateTime);
             }
-            Progress(null, 0, 0, done, total, clock, ProcessOperation.Extract, ProgressPhase.End);
         }
 
-        /// <summary>Finds the first entry matching the mask; false when there is none.</summary>
+        /// <summary>Finds the first entry; false when there is none.</summary>
         public bool FindFirst(string fileMask, ref ArchiveItem item)
         {
-            m_Found = Select(fileMask);
+            m_Found = new List<ZipArchiveEntry>(m_Archive.Entries);
             m_FoundIndex = -1;
             return FindNext(ref item);
         }
@@ -163,61 +136,35 @@ namespace ComponentAce.Compression.ZipForge
             return true;
         }
 
-        private List<ZipArchiveEntry> Select(string fileMask)
-        {
-            List<ZipArchiveEntry> entries = new List<ZipArchiveEntry>();
-            foreach (ZipArchiveEntry entry in m_Archive.Entries)
-                if (Matches(fileMask, Path.GetFileName(entry.FullName.Replace('\\', '/').TrimEnd('/'))))
-                    entries.Add(entry);
-            return entries;
-        }
-
         private static bool IsDirectory(ZipArchiveEntry entry)
         {
             return entry.FullName.EndsWith("/") || entry.FullName.EndsWith("\\");
         }
 
-        /// <summary>DOS wildcards: '*' any run, '?' one character; "*.*" matches every name.</summary>
-        private static bool Matches(string mask, string name)
-        {
-            if (mask == "*.*" || mask == "*")
-                return true;
-            string pattern = "^" + Regex.Escape(mask).Replace(@"\*", ".*").Replace(@"\?", ".") + "$";
-            return Regex.IsMatch(name, pattern, RegexOptions.IgnoreCase);
-        }
-
         /// <summary>Copies in 64 KiB blocks, reporting progress; false when a handler cancels.</summary>
-        private bool Copy(Stream source, Stream target, string name, ref long done, long total, Stopwatch clock, ProcessOperation operation)
+        private bool Copy(Stream source, Stream target, ref long done, long total, Stopwatch clock)
         {
             byte[] buffer = new byte[65536];
-            long fileDone = 0, fileTotal = source.CanSeek ? source.Length : 0;
             int read;
             while ((read = source.Read(buffer, 0, buffer.Length)) > 0)
             {
                 target.Write(buffer, 0, read);
-                fileDone += read;
                 done += read;
-                if (!Progress(name, fileDone, fileTotal, done, total, clock, operation, ProgressPhase.Process))
+                if (!Progress(done, total, clock, ProgressPhase.Process))
                     return false;
             }
             return true;
         }
 
-        /// <summary>Raises OnFileProgress (when a file is named) and OnOverallProgress; false when cancelled.</summary>
-        private bool Progress(string name, long fileDone, long fileTotal, long done, long total, Stopwatch clock,
-            ProcessOperation operation, ProgressPhase phase)
+        /// <summary>Raises OnOverallProgress for the adding; false when cancelled.</summary>
+        private bool Progress(long done, long total, Stopwatch clock, ProgressPhase phase)
         {
             bool cancel = false;
             TimeSpan elapsed = clock.Elapsed;
             double progress = phase == ProgressPhase.End ? 100 : (total > 0 ? done * 100.0 / total : 0);
             TimeSpan left = progress > 0 ? TimeSpan.FromTicks((long)(elapsed.Ticks * (100 - progress) / progress)) : TimeSpan.Zero;
-            if (name != null && OnFileProgress != null)
-            {
-                double fileProgress = fileTotal > 0 ? fileDone * 100.0 / fileTotal : 100;
-                OnFileProgress(this, name, fileProgress, elapsed, left, operation, phase, ref cancel);
-            }
             if (OnOverallProgress != null)
-                OnOverallProgress(this, progress, elapsed, left, operation, phase, ref cancel);
+                OnOverallProgress(this, progress, elapsed, left, ProcessOperation.Add, phase, ref cancel);
             return !cancel;
         }
     }
