@@ -758,14 +758,21 @@ namespace evberia.ClientManager.ContentRepository
 		}
 
 
-		// the name of the file under folder as it is spelled there: difference entries keep their names lower-cased
+		// the name of the file under folder as it is spelled there, found folder by folder along its path:
+		// difference entries keep their names lower-cased
 		static string StoredFileName(string folder, string fileName)
 		{
-			string path = Path.Combine(folder, fileName);
-			foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
-				if (string.Equals(file, path, StringComparison.OrdinalIgnoreCase))
-					return file.Substring(path.Length - fileName.Length);
-			return fileName;
+			string stored = string.Empty;
+			foreach (string part in fileName.Split(Path.DirectorySeparatorChar))
+			{
+				string dir = Path.Combine(folder, stored), found = null;
+				if (Directory.Exists(dir))
+					foreach (string entry in Directory.GetFileSystemEntries(dir))
+						if (found == null && string.Equals(Path.GetFileName(entry), part, StringComparison.OrdinalIgnoreCase))
+							found = Path.GetFileName(entry);
+				stored = Path.Combine(stored, found ?? part);
+			}
+			return stored;
 		}
 
 		void FileDelete(string dest)

@@ -17,8 +17,7 @@ namespace ComponentAce.Compression.Archiver
     /// <summary>What a progress event reports on.</summary>
     public enum ProcessOperation
     {
-        Add,
-        Extract
+        Add
     }
 
     /// <summary>Where in the operation a progress event is raised.</summary>
