@@ -274,6 +274,9 @@ namespace evberia.ClientManager.ClientEngineNet
 			XmlSerializer.Helpers.CreateElement( xmlDoc, TagNames.PlayAfterDownload,
 				playAfterDownload ? 1 : 0, parentNode );
 
+			XmlSerializer.Helpers.CreateElement( xmlDoc, TagNames.ForceUpdate,
+				forceUpdate ? 1 : 0, parentNode );
+
 			XmlSerializer.Helpers.CreateElement( xmlDoc, TagNames.PackageId, 
 				packageID, parentNode );
 
@@ -303,6 +306,9 @@ namespace evberia.ClientManager.ClientEngineNet
 
 			playAfterDownload = XmlSerializer.Helpers.GetNodeValueAsInt( 
 				node.SelectSingleNode( TagNames.PlayAfterDownload ), 0 ) == 1;
+
+			forceUpdate = XmlSerializer.Helpers.GetNodeValueAsInt( 
+				node.SelectSingleNode( TagNames.ForceUpdate ), 0 ) == 1;
 
 			playTime = XmlSerializer.Helpers.GetNodeValueAsDateTime( 
 				node.SelectSingleNode( TagNames.PlayTime ), playTime );
@@ -550,6 +556,8 @@ namespace evberia.ClientManager.ClientEngineNet
 				if ( disposing )
 				{
 					CancelDownload();
+					if ( stopDownload != null )
+						stopDownload.Close();
 				}
 
 				// Note disposing has been done.

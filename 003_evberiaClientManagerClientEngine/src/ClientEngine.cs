@@ -171,7 +171,7 @@ namespace evberia.ClientManager.ClientEngineNet
                 ITLogLib.QuickLog("ClientEngineNet", "Control",
                     "Load playback content: " + playbackContent.PackageName + ", Version: " + playbackContent.PackageVersion);
 
-                LogError(ErrorType.etError, Globals.ErrorSource, 0,
+                LogError(ErrorType.etInfo, Globals.ErrorSource, 0,
                     "Play content package: " + playbackContent.PackageName + ", version: "+ playbackContent.PackageVersion);
             
                 playerManager.SetState(RunState.Start);
@@ -293,9 +293,11 @@ namespace evberia.ClientManager.ClientEngineNet
                                     ReplyContentStateEx(playbackContent.Package, ReplyContent.Playing, true);
                                 }
                                 else
+                                {
                                     ITLogLib.QuickLog("ClientEngineNet", "Install", "Downloading content was not installed");
-
-                                ReplyContentStateEx(playbackContent.Package, ReplyContent.Playing, true);
+                                    downloadingContent = null;
+                                    ReplyContentStateEx(playbackContent.Package, ReplyContent.Playing, true);
+                                }
                             }
 
                             if (reStartPlayback)

@@ -306,7 +306,7 @@ namespace evberia.ClientManager.ClientEngineNet
         /// <param name="folders"></param>
         public void EnumContentFolders (ArrayList folders)
         {
-            if (this.name != "Empty" && this.version != 0)
+            if (this.name != "Empty" || this.version != 0)
             {
                 foreach (ClientUnit unit in this)
                 {

@@ -121,19 +121,26 @@ namespace evberia.ClientManager.ClientEngineNet
 				requests.Add(process.Id, hws);
 			}
 
-			foreach (ProcessThread thread in process.Threads)
+			try
 			{
-				EnumThreadWindows(thread.Id, new CallBack(HangupMonitor.FindWindowProc), process.Id);
-				lock (requests)
+				foreach (ProcessThread thread in process.Threads)
 				{
-					hws = (HangupWindowStruct)requests[process.Id];
-					if (hws.hwnd > 0)
+					EnumThreadWindows(thread.Id, new CallBack(HangupMonitor.FindWindowProc), process.Id);
+					lock (requests)
 					{
-                        iTechSoftware.ITLogLib2.ITLogLib.QuickLog(ClientEngine.ErrorSource, "HangupMonitor", "Hangup detected");
-						requests.Remove(process.Id);
-						return true;
+						hws = (HangupWindowStruct)requests[process.Id];
+						if (hws.hwnd > 0)
+						{
+                            iTechSoftware.ITLogLib2.ITLogLib.QuickLog(ClientEngine.ErrorSource, "HangupMonitor", "Hangup detected");
+							requests.Remove(process.Id);
+							return true;
+						}
 					}
 				}
+			}
+			catch (InvalidOperationException)
+			{
+				//the process has exited while it was checked: it does not hang
 			}
 			lock (requests)
 			{

@@ -248,6 +248,7 @@ namespace evberia.ClientManager.ClientEngineNet
 			{
 				ITLogLib.QuickLog("ClientEngineNet", "PlayerManager", "Stop " + player.Application.Filename + ": " + e.Message, ITLogLevel.Error);
 			}
+			player.Process.Dispose();
 		}
 
 		// once a second: applications with monitoring on are watched for hangs once their wait time

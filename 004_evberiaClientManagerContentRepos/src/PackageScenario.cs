@@ -30,6 +30,7 @@ namespace evberia.ClientManager.ContentRepository
       public static string KeyUnit = "KeyUnit";
       public static string Version = "Version";
       public static string Status = "Status";
+      public static string Description = "Description";
     }
 
     /*Внутренний контейнер*/private HybridDictionary _InnerDictionary = new HybridDictionary();
@@ -263,6 +264,7 @@ namespace evberia.ClientManager.ContentRepository
       XmlSerializer.Helpers.CreateAttribute(xmlDoc, TagNames.CustomerID, CustomerID, parentNode);
       XmlSerializer.Helpers.CreateAttribute(xmlDoc, TagNames.Name, Name, parentNode);
       XmlSerializer.Helpers.CreateAttribute(xmlDoc, TagNames.Status, Status, parentNode);
+      XmlSerializer.Helpers.CreateAttribute(xmlDoc, TagNames.Description, Description, parentNode);
       foreach (ScenarioUnit scenario in this)
       {
         var node = XmlSerializer.Helpers.CreateElement(xmlDoc, TagNames.ScenarioUnit, parentNode);
@@ -284,6 +286,7 @@ namespace evberia.ClientManager.ContentRepository
       Name = node.Attributes[TagNames.Name].Value;
       CustomerID = Convert.ToInt32(node.Attributes[TagNames.CustomerID].Value);
       Status = node.Attributes[TagNames.Status]?.Value;
+      Description = node.Attributes[TagNames.Description]?.Value ?? string.Empty;
 
       var nodes = node.SelectNodes(TagNames.ScenarioUnit);
       if (nodes != null)

@@ -271,8 +271,8 @@ namespace evberia.ClientManager.ContentRepository
 		{
 			PackageContainer packages = new PackageContainer();
 			string packageDataFile = Path.Combine(RepositoryRoot, customerId.ToString());
-			packageDataFile = Path.Combine(packageDataFile, packageName);
-			packageDataFile = Path.Combine(packageDataFile, string.Format("{0}.xml", packageName));
+			packageDataFile = InsideFolder(packageDataFile, Path.Combine(packageDataFile, packageName));
+			packageDataFile = InsideFolder(packageDataFile, Path.Combine(packageDataFile, string.Format("{0}.xml", packageName)));
 			
 			MutexSecurityNuetral mutexSecurity = new SecUtil.MutexSecurityNuetral(packageDataFile);
 			try
@@ -300,8 +300,8 @@ namespace evberia.ClientManager.ContentRepository
 		{
 			PackageContainer packages = new PackageContainer();
 			string packageDataFile = Path.Combine(RepositoryRoot, customerId.ToString());
-			packageDataFile = Path.Combine(packageDataFile, packageName);
-			packageDataFile = Path.Combine(packageDataFile, string.Format("{0}.xml", packageName));
+			packageDataFile = InsideFolder(packageDataFile, Path.Combine(packageDataFile, packageName));
+			packageDataFile = InsideFolder(packageDataFile, Path.Combine(packageDataFile, string.Format("{0}.xml", packageName)));
 			
 			MutexSecurityNuetral mutexSecurity = new SecUtil.MutexSecurityNuetral(packageDataFile);
 			try
@@ -477,6 +477,7 @@ namespace evberia.ClientManager.ContentRepository
 						StreamReader reader = File.OpenText(destFile);
 						result.State = CheckPublishingStateResult.PublishingState.Error;
 						result.Text = reader.ReadToEnd();
+						reader.Close();
 					}
 				}
 			}
@@ -504,12 +505,12 @@ namespace evberia.ClientManager.ContentRepository
 				string destFolder = Path.Combine(RepositoryRoot, query.CustomerID.ToString());
 				destFolder = Path.Combine(destFolder, "Temp");
 				destFolder = Path.Combine(destFolder, query.Guid.ToString());
-				destFolder = Path.Combine(destFolder, query.PackageName);
+				destFolder = InsideFolder(destFolder, Path.Combine(destFolder, query.PackageName));
 
 				if(!Directory.Exists(destFolder))
 					Directory.CreateDirectory(destFolder);
 				
-				destFolder = Path.Combine(destFolder, query.PackageName + ".zip");
+				destFolder = InsideFolder(destFolder, Path.Combine(destFolder, query.PackageName + ".zip"));
 				
 				FileStream writer = File.Open(destFolder, FileMode.Append);
 				writer.Write(query.Buffer, query.Offset, query.Size);
@@ -535,13 +536,13 @@ namespace evberia.ClientManager.ContentRepository
 				string destFolder = Path.Combine(RepositoryRoot, query.CustomerID.ToString());
 				destFolder = Path.Combine(destFolder, "Temp");
 				destFolder = Path.Combine(destFolder, query.Guid.ToString());
-				destFolder = Path.Combine(destFolder, query.PackageName);
+				destFolder = InsideFolder(destFolder, Path.Combine(destFolder, query.PackageName));
 				if(!Directory.Exists(destFolder))
 					Directory.CreateDirectory(destFolder);
 				if (isDifference)
-					destFolder = Path.Combine(destFolder, string.Format("{0}.diff", query.UnitName));
+					destFolder = InsideFolder(destFolder, Path.Combine(destFolder, string.Format("{0}.diff", query.UnitName)));
 				else
-					destFolder = Path.Combine(destFolder, string.Format("{0}.zip", query.UnitName));
+					destFolder = InsideFolder(destFolder, Path.Combine(destFolder, string.Format("{0}.zip", query.UnitName)));
 
 				FileStream writer = File.Open(destFolder, FileMode.Append);
 				writer.Write(query.Buffer, query.Offset, query.Size);
@@ -575,11 +576,11 @@ namespace evberia.ClientManager.ContentRepository
 			try
 			{
 				string destFolder = Path.Combine(RepositoryRoot, query.CustomerID.ToString());		
-				destFolder = Path.Combine(destFolder, query.PackageName);
+				destFolder = InsideFolder(destFolder, Path.Combine(destFolder, query.PackageName));
 				if(!Directory.Exists(destFolder))
 					Directory.CreateDirectory(destFolder);
 
-				destFolder = Path.Combine(destFolder, string.Format("{0}.zip,{1}", query.UnitName, query.UnitVertion));	
+				destFolder = InsideFolder(destFolder, Path.Combine(destFolder, string.Format("{0}.zip,{1}", query.UnitName, query.UnitVertion)));	
 
 				
 				FileStream reader = File.OpenRead(destFolder);
@@ -618,13 +619,13 @@ namespace evberia.ClientManager.ContentRepository
 			{
 				
 				string destFolder = Path.Combine(RepositoryRoot, query.CustomerID.ToString());		
-				destFolder = Path.Combine(destFolder, query.PackageName);
+				destFolder = InsideFolder(destFolder, Path.Combine(destFolder, query.PackageName));
 				if(!Directory.Exists(destFolder))
 					Directory.CreateDirectory(destFolder);
 
-				string oldUnitPath = Path.Combine(destFolder, string.Format("{0}.zip,{1}", query.UnitName, query.UnitVertion));	
-				string newUnitPath = Path.Combine(destFolder, string.Format("{0}.zip,{1}", query.UnitName, query.VersionDifference));	
-				string dfnam = Path.Combine(destFolder, string.Format("{0}.diff,{1}-{2}", query.UnitName, query.UnitVertion, query.VersionDifference));
+				string oldUnitPath = InsideFolder(destFolder, Path.Combine(destFolder, string.Format("{0}.zip,{1}", query.UnitName, query.UnitVertion)));	
+				string newUnitPath = InsideFolder(destFolder, Path.Combine(destFolder, string.Format("{0}.zip,{1}", query.UnitName, query.VersionDifference)));	
+				string dfnam = InsideFolder(destFolder, Path.Combine(destFolder, string.Format("{0}.diff,{1}-{2}", query.UnitName, query.UnitVertion, query.VersionDifference)));
 				
 				string mname = query.CustomerID.ToString() + "/" + query.PackageName; 
 				System.Threading.Mutex mutex = new System.Threading.Mutex(false, mname);
@@ -635,10 +636,12 @@ namespace evberia.ClientManager.ContentRepository
 					if (!File.Exists(dfnam)) BuildDifference(dfnam, oldUnitPath, newUnitPath, query);
 					
 					mutex.ReleaseMutex();
+					mutex.Close();
 				}
 				catch(Exception exc)
 				{
 					mutex.ReleaseMutex();
+					mutex.Close();
 					throw exc;
 				}
 
@@ -671,14 +674,14 @@ namespace evberia.ClientManager.ContentRepository
 			try
 			{
 				string destFolder = Path.Combine(RepositoryRoot, query.CustomerID.ToString());		
-				destFolder = Path.Combine(destFolder, query.PackageName);
+				destFolder = InsideFolder(destFolder, Path.Combine(destFolder, query.PackageName));
 				if(!Directory.Exists(destFolder))
 					Directory.CreateDirectory(destFolder);
 
 				
 				for (int indx=query.UnitVersion; indx > 0; indx--)
 				{
-					string destPath = Path.Combine(destFolder, string.Format("{0}.zip,{1}", query.UnitName, indx));	
+					string destPath = InsideFolder(destFolder, Path.Combine(destFolder, string.Format("{0}.zip,{1}", query.UnitName, indx)));	
 					if (File.Exists(destPath))
 					{
 						ZipForge arc = new ZipForge();
@@ -773,6 +776,17 @@ namespace evberia.ClientManager.ContentRepository
 				stored = Path.Combine(stored, found ?? part);
 			}
 			return stored;
+		}
+
+		// path, when it lies below folder: package and unit names come from the caller and must not lead out of it
+		static string InsideFolder(string folder, string path)
+		{
+			string baseDir = Path.GetFullPath(folder);
+			if (!baseDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
+				baseDir += Path.DirectorySeparatorChar;
+			if (!Path.GetFullPath(path).StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
+				throw new Exception("Invalid package or unit name");
+			return path;
 		}
 
 		void FileDelete(string dest)

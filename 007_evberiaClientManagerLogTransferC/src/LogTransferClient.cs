@@ -304,8 +304,6 @@ namespace evberia.ClientManager.LogTransferClient
                             if (!SendLogFiles(m_DataDir, "TS-*.log", logPattern, out errorMessage))
                             {
                                 //error occured
-                                failCounter++;
-
                                 //throw exception for repetition
                                 throw new Exception(errorMessage);
                             }
@@ -325,8 +323,6 @@ namespace evberia.ClientManager.LogTransferClient
                                 if (!SendLogFiles(statFolder, "*.xml", logPattern, out errorMessage))
                                 {
                                     //error occured
-                                    failCounter++;
-
                                     //throw exception for repetition
                                     throw new Exception(errorMessage);
                                 }
@@ -364,8 +360,6 @@ namespace evberia.ClientManager.LogTransferClient
                                     if (!SendLogFiles(externLog.LogPath, string.Format("{0}.{1}", externLog.FilePattern, externLog.LogExtension), "", out errorMessage))
                                     {
                                         //error occured
-                                        failCounter++;
-
                                         //throw exception for repetition
                                         throw new Exception(errorMessage);
                                     }
@@ -398,6 +392,7 @@ namespace evberia.ClientManager.LogTransferClient
                 catch (Exception ex)
                 {                   
                     //error can be on server side
+                    failCounter++;
                     if (failCounter <= 4)
                     {
                         if (m_EventStopThread.WaitOne(1000 * 5, true))
@@ -465,6 +460,7 @@ namespace evberia.ClientManager.LogTransferClient
                     }
 
                     // Transfer every log file
+                    string tmpFile = null;
                     try
                     {
                         ITLogLib.QuickLog("ClientEngineNet", ERROR_SOURCE, string.Format("Initializing of transfer log file {0}", file));
@@ -479,7 +475,7 @@ namespace evberia.ClientManager.LogTransferClient
                         }
 
                         //Temporary file
-                        string tmpFile = Path.GetTempFileName();
+                        tmpFile = Path.GetTempFileName();
 
                         System.IO.File.Copy(file, tmpFile, true);
 
@@ -513,6 +509,8 @@ namespace evberia.ClientManager.LogTransferClient
                     }                   
                     catch (Exception ex)
                     {                        
+                        if (tmpFile != null)
+                            System.IO.File.Delete(tmpFile);
                         ITLogLib.QuickLog("ClientEngineNet", ERROR_SOURCE, string.Format("Log file {0} can't be transferred. {1}", file, ex.Message));
                         
                         errorMessage = String.Format("Log file {0} can't be transferred. {1}", fileName, ex.Message);
@@ -631,6 +629,7 @@ namespace evberia.ClientManager.LogTransferClient
                 for (int i = 0; i < proc.Length; i++)
                 {
                    proc[i].Kill();
+                   proc[i].WaitForExit();
                 }
 
                 return true;

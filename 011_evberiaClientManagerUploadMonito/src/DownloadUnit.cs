@@ -156,7 +156,7 @@ namespace evberia.ClientManager.UploadMonitor
 
         public IProcessView ProgressView
         {
-            get { return null; }
+            get { return _Ctrl; }
             set { _Ctrl = value; }
         }
 

@@ -16,7 +16,8 @@ namespace evberia.ClientManager.UploadMonitor
 		private const int 
 			S_OK                             =0x00000000,
 			INTERFACESAFE_FOR_UNTRUSTED_CALLER = 0x00000001,
-			INTERFACESAFE_FOR_UNTRUSTED_DATA   = 0x00000002;
+			INTERFACESAFE_FOR_UNTRUSTED_DATA   = 0x00000002,
+			E_FAIL                             = unchecked((int)0x80004005);
 
 		public SelectFile()
 		{
@@ -55,16 +56,17 @@ namespace evberia.ClientManager.UploadMonitor
 		}
 		#endregion		
 		#region IObjectSafety impl
+		// it opens file dialogs and hands out local paths: not safe for untrusted callers or data
 		int IObjectSafety.GetInterfaceSafetyOptions(ref Guid riid, out int pdwSupportedOptions, out int pdwEnabledOptions)
 		{
-			pdwSupportedOptions = INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA;
-			pdwEnabledOptions = INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA;
+			pdwSupportedOptions = 0;
+			pdwEnabledOptions = 0;
 			return S_OK;
 		}
 
 		int IObjectSafety.SetInterfaceSafetyOptions(ref Guid riid, int dwOptionSetMask, int dwEnabledOptions)
 		{
-			return S_OK;
+			return (dwOptionSetMask & dwEnabledOptions & (INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA)) == 0 ? S_OK : E_FAIL;
 		}
 
 		#endregion

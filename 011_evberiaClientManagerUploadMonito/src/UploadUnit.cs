@@ -212,7 +212,7 @@ namespace evberia.ClientManager.UploadMonitor
 		{
 			get
 			{
-				return null;
+				return _Ctrl;
 			}
 			set
 			{

@@ -13,6 +13,7 @@ namespace evberia.ClientManager.UploadMonitor
 		const int S_OK = 0x00000000;
 		const int INTERFACESAFE_FOR_UNTRUSTED_CALLER = 0x00000001;
 		const int INTERFACESAFE_FOR_UNTRUSTED_DATA   = 0x00000002;
+		const int E_FAIL = unchecked((int)0x80004005);
 
 		private object objExtComposer;
 
@@ -74,16 +75,17 @@ namespace evberia.ClientManager.UploadMonitor
 		
 		#endregion
 		#region IObjectSafety impl
+		// it sends local files to any host and writes where it is told: not safe for untrusted callers or data
 		int IObjectSafety.GetInterfaceSafetyOptions(ref Guid riid, out int pdwSupportedOptions, out int pdwEnabledOptions)
 		{
-			pdwSupportedOptions = INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA;
-			pdwEnabledOptions = INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA;
+			pdwSupportedOptions = 0;
+			pdwEnabledOptions = 0;
 			return ViewManager.S_OK;
 		}
 
 		int IObjectSafety.SetInterfaceSafetyOptions(ref Guid riid, int dwOptionSetMask, int dwEnabledOptions)
 		{
-			return ViewManager.S_OK;
+			return (dwOptionSetMask & dwEnabledOptions & (INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA)) == 0 ? ViewManager.S_OK : ViewManager.E_FAIL;
 		}
 
 		#endregion

@@ -68,7 +68,7 @@ namespace evberia.ClientManager.ContentRepository.Views
 			if (_OpenBrowserDialog.ShowDialog() == DialogResult.OK)
 			{
 				FilePath = _OpenBrowserDialog.SelectedPath;
-				FileName = System.IO.Path.GetFileNameWithoutExtension(FilePath);
+				FileName = System.IO.Path.GetFileName(FilePath);
 			}
 		}
 
@@ -90,6 +90,7 @@ namespace evberia.ClientManager.ContentRepository.Views
 		/// </summary>
 		public void SelectFileWithoutExtensionDlg()
 		{
+			_OpenFileDialog.Filter = "All files (*.*)|*.*";
 			if (_OpenFileDialog.ShowDialog() == DialogResult.OK)
 			{
 				FilePath = _OpenFileDialog.FileName;

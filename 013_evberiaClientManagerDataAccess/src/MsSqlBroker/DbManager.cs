@@ -11,6 +11,7 @@ namespace evberia.ClientManager.DataAccess.MsSqlBroker
     {
     public static T ExecuteScalar<T>(IDbCommand cmd)
     {
+      using (cmd)
       using (IDbConnection connection = DbConnectionHolder.GetDbConnection())
       {
         connection.Open();
@@ -22,6 +23,7 @@ namespace evberia.ClientManager.DataAccess.MsSqlBroker
 
     public static IList ExecuteQuery<T>(IDbCommand cmd) 
     {
+      using (cmd)
       using (IDbConnection connection = DbConnectionHolder.GetDbConnection())
       {
         connection.Open();
@@ -37,6 +39,7 @@ namespace evberia.ClientManager.DataAccess.MsSqlBroker
 
     public static int ExecuteNonQuery(IDbCommand cmd)
     {
+      using (cmd)
       using (IDbConnection connection = DbConnectionHolder.GetDbConnection())
       {
         connection.Open();

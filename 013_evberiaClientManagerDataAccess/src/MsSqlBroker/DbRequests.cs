@@ -26,7 +26,7 @@ namespace evberia.ClientManager.DataAccess.MsSqlBroker
             get {
                 if(_ConnectionString == null || _ConnectionString.Length == 0) {
                     try {
-                    Microsoft.Win32.RegistryKey machineKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\evberia AG\\Client Manager");
+                    using(Microsoft.Win32.RegistryKey machineKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\evberia AG\\Client Manager"))
                     if(machineKey != null) {
                         _ConnectionString = machineKey.GetValue("ConnectionString").ToString();
                     }

@@ -43,7 +43,7 @@ namespace evberia.ClientManager.DataAccess.Business.Entities
             set { _License = value; }
         }
 
-        [PropertyMapping("package_name", 4, SqlDbType.Int)]
+        [PropertyMapping("package_name", 50, SqlDbType.NVarChar)]
         public string PackageName
         {
             get { return _PackageName; }
