@@ -10,6 +10,7 @@ namespace Examples
     /// </summary>
     static partial class Program
     {
+        [STAThread]
         static int Main(string[] args)
         {
             MethodInfo example = args.Length == 0 ? null : typeof(Program).GetMethod(args[0],

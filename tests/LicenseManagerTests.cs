@@ -216,8 +216,14 @@ namespace Tests
             using (FrmLicenseManager form = Wizard(profile))
             {
                 Find<RadioButton>(form, "m_ConnectToCustomerServer").PerformClick();
-                Find<TextBox>(form, "m_TxtServerAddress").Text = "127.0.0.1";
+                // a mistyped address: the check page says so, and Back leads to the address again
+                Find<TextBox>(form, "m_TxtServerAddress").Text = "my server";
                 Find<TextBox>(form, "m_TxtServerPort").Text = server.Port.ToString();
+                Assert.Empty(Click(form, "m_BtnNext"));
+                WaitFor(() => Find<Button>(form, "btnCheckConnection").Enabled);
+                Assert.Equal(new[] { "Invalid URI: The hostname could not be parsed." }, Find<ListBox>(form, "m_ListConnectLog").Items.Cast<string>());
+                Assert.Empty(Click(form, "m_BtnBack"));
+                Find<TextBox>(form, "m_TxtServerAddress").Text = "127.0.0.1";
                 Assert.Empty(Click(form, "m_BtnNext"));
                 Assert.IsType<CheckConnectionPanel>(Page(form));
                 Assert.Equal(server.Url, profile.TerminalServer.Host);

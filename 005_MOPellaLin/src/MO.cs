@@ -635,13 +635,16 @@ namespace MO.PellaLin
                 thumbBox.HiglightColor = RtfColor.White;
                 thumbBox.LoadFile(thumbFile, RichTextBoxStreamType.RichText);                     
                 thumbBox.Clear();
-                thumbBox.InsertTextAsRtf(ThumbText + " FontName: " + TxtFont.Name + ", FontSize: " + Convert.ToInt32(TxtFont.SizeInPoints).ToString());
+                Font font = TxtFont;
+                thumbBox.InsertTextAsRtf(ThumbText + " FontName: " + font.Name + ", FontSize: " + Convert.ToInt32(font.SizeInPoints).ToString());
 
                 thumbBox.SelectAll();
                 thumbBox.SelectionColor = TxtColor;
-                thumbBox.SelectionFont = TxtFont;
+                thumbBox.SelectionFont = font;
                 thumbBox.SelectionBackColor=BckgrColor;
                 thumbBox.SaveFile(thumbFile, RichTextBoxStreamType.RichText);
+                thumbBox.Dispose();
+                font.Dispose();
         }
 
         #region Enums

@@ -37,11 +37,13 @@ namespace evberia.ClientManager.RemoteAccess
 
 		public void Run()
 		{
+			bool connected = false;
 			try
 			{
 				OnChangeState("Connecting to the terminal " + m_TerminalID +  "...", false);
 				using(TcpClient client = new TcpClient(m_Host, m_Port))
 				{
+					connected = true;
 					using(NetworkStream nws = client.GetStream())
 					{
 						if(nws.CanWrite)
@@ -62,9 +64,9 @@ namespace evberia.ClientManager.RemoteAccess
 				}
 				OnChangeState("Disconnected", false);
 			}
-			catch
+			catch(Exception ex)
 			{
-				OnChangeState("Connection can't be established", true);
+				OnChangeState(connected ? ex.Message : "Connection can't be established", true);
 			}
 		}
 

@@ -152,12 +152,12 @@ namespace evberia.ClientManager.RemoteAccess
 				{
 					try
 					{
-						btnClose.Enabled = false;
+						Invoke(new MethodInvoker(delegate { btnClose.Enabled = false; }));
 						VNC vncCmd = new VNC(m_Host, m_Port,m_Password);
 						Invoke(m_ShowMessage, new object[]{"VNC client starting...", false});
-						TopMost = false;
+						Invoke(new MethodInvoker(delegate { TopMost = false; }));
 						VncErrorEnum result = vncCmd.Run();
-						TopMost = true;
+						Invoke(new MethodInvoker(delegate { TopMost = true; }));
 						switch(result)
 						{
 							case VncErrorEnum.VncNotFound:
@@ -181,7 +181,7 @@ namespace evberia.ClientManager.RemoteAccess
 					}
 					finally
 					{
-						btnClose.Enabled = true;
+						Invoke(new MethodInvoker(delegate { btnClose.Enabled = true; }));
 					}
 				}
 				else

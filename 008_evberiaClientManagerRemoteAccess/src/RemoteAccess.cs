@@ -33,6 +33,7 @@ namespace evberia.ClientManager.RemoteAccess
 		private const int INTERFACESAFE_FOR_UNTRUSTED_DATA = 0x00000002;
 
 		private const int S_OK = 0;
+		private const int E_FAIL = unchecked((int)0x80004005);
 		private Thread m_Thread;
 		private string m_TerminalID;
 		private string m_Host;
@@ -63,9 +64,11 @@ namespace evberia.ClientManager.RemoteAccess
 				m_Thread	= new Thread(new ThreadStart(VNCThread));
 				m_Thread.Start();
 			}
-			else if(m_DlgOperation != null)
+			else
 			{
-				m_DlgOperation.Activate();
+				DlgOperation dlg = m_DlgOperation;
+				if(dlg != null && dlg.IsHandleCreated)
+					dlg.BeginInvoke(new MethodInvoker(dlg.Activate));
 			}
 		}
 
@@ -81,9 +84,11 @@ namespace evberia.ClientManager.RemoteAccess
 				m_Thread	= new Thread(new ThreadStart(CommandThread));
 				m_Thread.Start();
 			}
-			else if(m_DlgOperation != null)
+			else
 			{
-				m_DlgOperation.Activate();
+				DlgOperation dlg = m_DlgOperation;
+				if(dlg != null && dlg.IsHandleCreated)
+					dlg.BeginInvoke(new MethodInvoker(dlg.Activate));
 			}
 		}
 
@@ -128,16 +133,17 @@ namespace evberia.ClientManager.RemoteAccess
 		}
 		#region IObjectSafety Members
 
+		// it starts remote sessions and sends commands to any host: not safe for untrusted callers or data
 		public int GetInterfaceSafetyOptions(ref Guid riid, out int pdwSupportedOptions, out int pdwEnabledOptions)
 		{
-			pdwSupportedOptions = INTERFACESAFE_FOR_UNTRUSTED_DATA | INTERFACESAFE_FOR_UNTRUSTED_CALLER;
-			pdwEnabledOptions = INTERFACESAFE_FOR_UNTRUSTED_DATA | INTERFACESAFE_FOR_UNTRUSTED_CALLER;
+			pdwSupportedOptions = 0;
+			pdwEnabledOptions = 0;
 			return S_OK;
 		}
 
 		public int SetInterfaceSafetyOptions(ref Guid riid, int dwOptionSetMask, int dwEnabledOptions)
 		{
-			return S_OK;
+			return (dwOptionSetMask & dwEnabledOptions & (INTERFACESAFE_FOR_UNTRUSTED_DATA | INTERFACESAFE_FOR_UNTRUSTED_CALLER)) == 0 ? S_OK : E_FAIL;
 		}
 
 		#endregion

@@ -31,7 +31,7 @@ namespace evberia.ClientManager.LicenseManager
             this.terminalRegistered = false;
             this.profilePath = profilePath;
             string fileName = logPath + "autoreg-" + 
-                              DateTime.Now.ToString("yyyyMMddhhmmss") + 
+                              DateTime.Now.ToString("yyyyMMddHHmmss") + 
                               ".log";
             logFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
                                        fileName);

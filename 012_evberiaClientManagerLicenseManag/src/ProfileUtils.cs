@@ -176,11 +176,11 @@ namespace evberia.ClientManager.LicenseManager
             long keyData = 0;
             keyData = ShortcutKey & 0xFFFF;								// Key
             if ((ShortcutShift & 1) > 0)
-                keyData = keyData | 0x00040000;					// SHIFT
+                keyData = keyData | 0x00040000;					// ALT
             if ((ShortcutShift & 2) > 0)
                 keyData = keyData | 0x00020000;					// CTRL
             if ((ShortcutShift & 4) > 0)
-                keyData = keyData | 0x00010000;					// ALT
+                keyData = keyData | 0x00010000;					// SHIFT
 
             return keyData;
         }
@@ -257,11 +257,11 @@ namespace evberia.ClientManager.LicenseManager
         {
             int keyShift = 0;
             if ((keyData & 0x00040000) > 0)
-                keyShift = keyShift | 1;									// Shift
+                keyShift = keyShift | 1;									// Alt
             if ((keyData & 0x00020000) > 0)
                 keyShift = keyShift | 2;									// Ctrl
             if ((keyData & 0x00010000) > 0)
-                keyShift = keyShift | 4;									// Alt
+                keyShift = keyShift | 4;									// Shift
 
             return keyShift;
         }

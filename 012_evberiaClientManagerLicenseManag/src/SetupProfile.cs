@@ -50,7 +50,7 @@ namespace evberia.ClientManager.LicenseManager
 
             ServerPort = Win32API.GetPrivateProfileInt("Server", "ServerPort", 80,
                 profilePath);
-            if (ServerPort == 0 || ServerPort > 65536)
+            if (ServerPort == 0 || ServerPort > 65535)
             {
                 throw new SetupProfileSyntaxException("ServerPort has incorrect value");
             }
@@ -128,7 +128,7 @@ namespace evberia.ClientManager.LicenseManager
                         
             if (ProxyServer.Length > 0)
             {
-                if (ProxyPort == 0 || ProxyPort > 65536)
+                if (ProxyPort == 0 || ProxyPort > 65535)
                 {
                     throw new SetupProfileSyntaxException("ProxyPort has incorrect value");
                 }

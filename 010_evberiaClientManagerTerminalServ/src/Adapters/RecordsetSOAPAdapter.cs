@@ -37,6 +37,12 @@ namespace evberia.ClientManager.TerminalService.Adapters
 				r.Open(s, Type.Missing, CursorTypeEnum.adOpenForwardOnly, LockTypeEnum.adLockReadOnly, 0);
 				return r;
 			}
+			catch
+			{
+				if(Marshal.IsComObject(r))
+					Marshal.ReleaseComObject(r);
+				throw;
+			}
 			finally
 			{
 				if(s.State == ObjectStateEnum.adStateOpen)

@@ -181,7 +181,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
                     }
                 }
             }
-            catch (WebException ex)
+            catch (Exception ex) when (!(ex is ThreadAbortException))
             {
                 AddLogEntry(ex.Message);
                 if (m_Uninstall)

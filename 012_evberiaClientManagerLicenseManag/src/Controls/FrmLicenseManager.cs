@@ -105,6 +105,7 @@ namespace evberia.ClientManager.LicenseManager.Controls
 			{
 				EnableNextCallback d = new EnableNextCallback(EnableNextBtn);
 				this.m_BtnNext.Invoke(d, new object[]{enable});
+				return;
 			}
 			else
 			{
