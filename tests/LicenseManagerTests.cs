@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using ADODB;
 using evberia.ClientManager.LicenseManager;
@@ -363,7 +366,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AutomaticSetupRegistersUpToTheRefusedLicenceAndRollsBack()
+        public async Task AutomaticSetupRegistersUpToTheRefusedLicenceAndRollsBack()
         {
             server.Register("shop-7");
             string ini = WriteIni("[Server]\nServerAddress = 127.0.0.1\nServerPort=" + server.Port + "\n[Authentication]\nUser=demo\nPassword=\"demo\"\n" +
@@ -381,6 +384,16 @@ namespace Tests
             File.WriteAllText(ini, "[Server]\nServerPort=80\n");
             Assert.False(lm.PerformAutoSetup(new AutoSetupConfig { SetupProfilePath = ini }));
             Assert.Contains("Invalid syntax in " + ini + "\r\nException: ServerAddress can't be empty", Log());
+
+            // a server on port 443 is asked over https: through a proxy, the proxy sees CONNECT and not the login
+            TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
+            proxy.Start();
+            File.WriteAllText(ini, "[Server]\nServerAddress=license.test\nServerPort=443\n[Proxy]\nProxyServer=127.0.0.1\nProxyPort=" +
+                ((IPEndPoint)proxy.LocalEndpoint).Port + "\n[Authentication]\nUser=demo\nPassword=demo\n[Address]\nLocation=Hall\n");
+            Task<string> request = Task.Run(() => { using (TcpClient c = proxy.AcceptTcpClient()) return new StreamReader(c.GetStream()).ReadLine(); });
+            Assert.False(lm.PerformAutoSetup(new AutoSetupConfig { SetupProfilePath = ini }));
+            Assert.Equal("CONNECT license.test:443 HTTP/1.1", await request);
+            proxy.Stop();
             File.Delete(ini);
         }
 

@@ -130,6 +130,7 @@ namespace evberia.ClientManager.RemoteAccess
 			try
 			{
 				m_Thread = new Thread(new ThreadStart(CommandThread));
+				m_Thread.IsBackground = true;
 				m_Thread.Start();
 			}
 			catch
@@ -219,6 +220,11 @@ namespace evberia.ClientManager.RemoteAccess
 		{
 			try
 			{			
+				if(InvokeRequired)
+				{
+					Invoke(m_ShowMessage, new object[]{message, error});
+					return;
+				}
 				Label lbl = new Label();
 				lbl.Text = message;
 				lbl.AutoSize = true;

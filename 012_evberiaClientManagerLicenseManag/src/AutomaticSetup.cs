@@ -149,7 +149,7 @@ namespace evberia.ClientManager.LicenseManager
         {
             evberia.ClientManager.LicenseManager.TerminalServiceClient.TerminalService wsClient = new evberia.ClientManager.LicenseManager.TerminalServiceClient.TerminalService();
 
-            UriBuilder builder = new UriBuilder("http", setupProfile.ServerAddress, (int) setupProfile.ServerPort, PathToTerminalService);
+            UriBuilder builder = new UriBuilder(setupProfile.ServerPort == 443 ? Uri.UriSchemeHttps : Uri.UriSchemeHttp, setupProfile.ServerAddress, (int) setupProfile.ServerPort, PathToTerminalService);
             wsClient.Url = builder.ToString();
             if (setupProfile.ProxyServer.Length > 0 && setupProfile.ProxyPort > 0)
             {

@@ -74,8 +74,8 @@ namespace ProfileLibraryNet
         public Recordset ExportData()
         {
             Recordset rs = new RecordsetClass();
-            rs.Fields.Append("name", DataTypeEnum.adWChar, 255, FieldAttributeEnum.adFldUpdatable, Missing.Value);
-            rs.Fields.Append("value", DataTypeEnum.adWChar, 1024, FieldAttributeEnum.adFldUpdatable, Missing.Value);
+            rs.Fields.Append("name", DataTypeEnum.adVarWChar, 255, FieldAttributeEnum.adFldUpdatable, Missing.Value);
+            rs.Fields.Append("value", DataTypeEnum.adVarWChar, 1024, FieldAttributeEnum.adFldUpdatable, Missing.Value);
             rs.Open(Missing.Value, Missing.Value, CursorTypeEnum.adOpenForwardOnly, LockTypeEnum.adLockBatchOptimistic, -1);
             Export(rs, ToXml().DocumentElement, "");
             rs.MoveFirst();

@@ -148,18 +148,21 @@ namespace evberia.ClientManager.LicenseManager.Controls
                 m_Parent.EnableNextBtn(false);
                 AddLogEntry(string.Format("Establishing connection to {0}...", m_Parent.Profile.TerminalServer.Host));
                 httpWebRequest = (HttpWebRequest)WebRequest.Create(m_Parent.Profile.TerminalServer.Host);
-                if (m_ChkUseProxy.Checked)
+                m_Parent.Invoke(new MethodInvoker(delegate
                 {
-                    short proxyport = 0;
-                    if (!short.TryParse(m_TxtProxyPort.Text, out proxyport))
+                    if (m_ChkUseProxy.Checked)
                     {
-                        AddLogEntry("Incorrect value for proxy port");
-                    }
-                    WebProxy proxyObject = new WebProxy(m_TxtProxyServer.Text, proxyport);
-                    proxyObject.Credentials = new NetworkCredential(m_TxtProxyLogon.Text, m_TxtProxyPassword.Text);
+                        short proxyport = 0;
+                        if (!short.TryParse(m_TxtProxyPort.Text, out proxyport))
+                        {
+                            AddLogEntry("Incorrect value for proxy port");
+                        }
+                        WebProxy proxyObject = new WebProxy(m_TxtProxyServer.Text, proxyport);
+                        proxyObject.Credentials = new NetworkCredential(m_TxtProxyLogon.Text, m_TxtProxyPassword.Text);
 
-                    httpWebRequest.Proxy = proxyObject;
-                }
+                        httpWebRequest.Proxy = proxyObject;
+                    }
+                }));
                 AddLogEntry("Send request...");
                 httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 if (httpWebResponse.StatusCode == HttpStatusCode.OK)

@@ -15,7 +15,7 @@ namespace ADODB
 
     public enum PersistFormatEnum { adPersistXML = 1 }
 
-    public enum DataTypeEnum { adInteger = 3, adWChar = 130, adDBTimeStamp = 135, adChapter = 136 }
+    public enum DataTypeEnum { adInteger = 3, adWChar = 130, adDBTimeStamp = 135, adChapter = 136, adVarWChar = 202 }
 
     public enum FieldAttributeEnum { adFldUpdatable = 4 }
 
