@@ -18,7 +18,7 @@ fi
 repo=$(sed -n 's#.*key="ContentRepository" value="\([^"]*\)".*#\1#p' "$config")
 mkdir -p "$repo"
 
-db=013_evberiaClientManagerDataAccess/db
+db=evberia.ClientManager.DataAccess/db
 eval "$(bash $db/start.sh)"
 pids=()
 stop() {
