@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts the content server on this machine: the PostgreSQL cluster of DataAccess (013's db/start.sh),
+# Starts the content server on this machine: the PostgreSQL cluster of DataAccess (its db/start.sh),
 # the site (site/: FileServiceNet and the other services) on AspNetHost at http://127.0.0.1:PORT/ and
 # the publishing worker. Ctrl-C (or SIGTERM) stops all three.
 # Use: bash FileServiceNet/start.sh [port (8080)] [repository folder (the one in FileServiceNet/Web.config)]

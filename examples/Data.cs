@@ -10,7 +10,7 @@ namespace Examples
     static partial class Program
     {
         // what the admin console does for a terminal (group, terminal in it, package, content now and next),
-        // then what the content service answers that terminal; needs the database (013.../db/start.sh)
+        // then what the content service answers that terminal; needs the database (evberia.ClientManager.DataAccess/db/start.sh)
         static int Data(string[] args)
         {
             const int customer = 1;

@@ -16,7 +16,7 @@ namespace Tests
 {
     /// <summary>
     /// The engine's jobs against the content server (ServerFixture): package Demo published through the server as
-    /// the uploader does (its unit U in SETUP state, to be installed), and assigned to the terminal's group in 013.
+    /// the uploader does (its unit U in SETUP state, to be installed), and assigned to the terminal's group in DataAccess.
     /// </summary>
     [Collection("Server")]
     public class ClientEngineServerTests : EngineTest

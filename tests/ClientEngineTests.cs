@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 003 ClientEngine as clientservice drives it. Load stops at the logging library's licence check
+    /// ClientEngine as clientservice drives it. Load stops at the logging library's licence check
     /// ("Failed to initialize ITLogLib"), so the tests begin behind it: Initialize, then the state Load
     /// leaves past the check. The engine has no way in to that state but Load, so Start sets its private
     /// fields adapter and playbackContent and starts the players as Load does. Each test has its own

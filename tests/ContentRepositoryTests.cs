@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-    // 004 RepositoryController, the file back end of the FileService, on a temp repository root.
+    // RepositoryController, the file back end of the FileService, on a temp repository root.
     public class ContentRepositoryTests : IDisposable
     {
         readonly string root = Path.Combine(Path.GetTempPath(), "repo-" + Guid.NewGuid());

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Run against the PostgreSQL cluster that tests/run starts (013.../db/start.sh, EVBERIA_DB_CONNECTION).
+    // Run against the PostgreSQL cluster that tests/run starts (evberia.ClientManager.DataAccess/db/start.sh, EVBERIA_DB_CONNECTION).
     public class DataAccessTests
     {
         // TimeZoneLibraryNet indexes of a zone far east (UTC+13) and far west (UTC-11) of UTC

@@ -23,7 +23,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The TerminalService stand-in in the served site: its URL, its store, its 012 client.</summary>
+    /// <summary>The TerminalService stand-in in the served site: its URL, its store, its License Manager client.</summary>
     public class TerminalServiceStandIn
     {
         readonly ServerFixture site;
@@ -44,7 +44,7 @@ namespace Tests
             get { return site.Url + "TerminalServiceNet/TerminalServiceNet.asmx"; }
         }
 
-        /// <summary>The 012 proxy, signed in as the user of the stand-in's settings.</summary>
+        /// <summary>The License Manager's proxy, signed in as the user of the stand-in's settings.</summary>
         public TerminalService Client()
         {
             return new TerminalService { Url = Url, AuthenticationHeaderValue = new AuthenticationHeader { User = "demo", Password = "demo" } };
@@ -72,7 +72,7 @@ namespace Tests
         }
     }
 
-    // 001/012 License Manager, 002 terminal service client, against the TerminalService stand-in
+    // License Manager, terminal service client, against the TerminalService stand-in
     [Collection("Server")]
     public class LicenseManagerTests : IDisposable
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 007 LogTransferClient driven as its host does (Init, Start, wait, Stop) against the LogTransferService
+    /// LogTransferClient driven as its host does (Init, Start, wait, Stop) against the LogTransferService
     /// stand-in on AspNetHost. The first pass of the send thread sends at once when Logging.TransferTime is the
     /// current minute; later checks come once a minute, so each phase below is one Start..Stop.
     /// </summary>
@@ -120,7 +120,7 @@ namespace Tests
         public void WrongPasswordStoresNothingAndLogsTheFailure()
         {
             long start = File.Exists(QuickLog) ? new FileInfo(QuickLog).Length : 0;
-            // the outcome that 007 SendAllFiles logs after the fifth failed pass (5 s apart) of this client
+            // the outcome that SendAllFiles logs after the fifth failed pass (5 s apart) of this client
             // (other runs may log to the same file)
             Func<string> outcome = () =>
             {

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Tests
 {
-    // 005: the ticker add-in as the composer host (stubs/ComposerHost) drives it
+    // The ticker add-in as the composer host (stubs/ComposerHost) drives it
     public class PellaLinTests : IDisposable
     {
         readonly string folder = Path.Combine(Path.GetTempPath(), "pellalin-" + Guid.NewGuid().ToString("N"));

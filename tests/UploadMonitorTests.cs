@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-    // 011's controls as the admin page uses them, against the running server: each call runs on the page's
+    // UploadMonitor's controls as the admin page uses them, against the running server: each call runs on the page's
     // own STA thread, and the test plays the user on the window the call opens (found among the open forms,
     // driven by Invoke). ViewManager gets a Composer object, so its progress window is modal.
     [Collection("Server")]

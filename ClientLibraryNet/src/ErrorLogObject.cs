@@ -4,7 +4,7 @@ using System.IO;
 namespace ClientLibraryNet
 {
     /// <summary>
-    /// Type of an error log entry. 003 uses the et* names, 007 the Error_* names for the same two types.
+    /// Type of an error log entry. ClientEngineNet uses the et* names, LogTransferClient the Error_* names for the same two types.
     /// </summary>
     public enum ErrorType
     {

@@ -1,7 +1,7 @@
 #pragma warning disable 1591
 
 // The data contracts of the FileService proxy (FileService.cs): the same fields, in the same
-// order, as their server twins in Queries/ and Results/ (and 013 Business/Soap).
+// order, as their server twins in Queries/ and Results/ (and DataAccess's Business/Soap).
 namespace evberia.ClientManager.ContentRepository.FileServiceNet {
     using System;
     

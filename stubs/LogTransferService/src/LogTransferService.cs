@@ -1,5 +1,5 @@
 // Stands in for the evberia LogTransferService server at /LogTransferService/LogTransferService.asmx (not
-// in the repo), to which 007 LogTransferClient uploads the terminal's log files. Served by stubs/AspNetHost
+// in the repo), to which LogTransferClient uploads the terminal's log files. Served by stubs/AspNetHost
 // from a site folder: LogTransferService/LogTransferService.asmx and Web.config beside it, this dll in bin/.
 // Every call checks the AuthenticationHeader against the Web.config settings LogTransferUser and
 // LogTransferPassword and answers false on a mismatch. A session receives one file: LogTransferInitialize

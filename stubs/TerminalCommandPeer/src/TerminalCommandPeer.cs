@@ -1,4 +1,4 @@
-// Stands in for the terminal-side command listener that 008 Command.cs talks to: a plain TCP
+// Stands in for the terminal-side command listener that RemoteAccess's Command.cs talks to: a plain TCP
 // peer on 127.0.0.1 that accepts a connection, reads the command once, answers at once with
 // a short ASCII status made from it ("OK <command>", at most 100 bytes) and closes.
 // Usage: TerminalCommandPeer.exe <port>   (0 picks a free port; the port in use is printed)

@@ -1,4 +1,4 @@
-// Stands in for vncviewer.exe, the VNC viewer that 008 VNC.cs starts with
+// Stands in for vncviewer.exe, the VNC viewer that RemoteAccess's VNC.cs starts with
 // "-connect host::port -password pwd -nostatus": it records its arguments, one run a line,
 // in vncviewer.log beside itself, and exits 0 as a viewer does when its session is closed.
 using System;
