@@ -4,7 +4,7 @@ namespace evberia.ClientManager.TerminalService.Utils
     {
         public static int MAKE_HRESULT(int sev, int fac, int code)
         {
-            return ((((int)sev)<<31) | (((int)fac)<<16) | ((int)(code)));
+            return (sev << 31) | (fac << 16) | code;
         }
     }
 }
