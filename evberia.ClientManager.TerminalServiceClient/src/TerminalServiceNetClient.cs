@@ -184,7 +184,7 @@ namespace evberia.ClientManager.TerminalServiceClient
         private string prepareUri(string host, short port, string callPath)
         {
             UriBuilder uribuilder = new UriBuilder(host);
-            uribuilder.Port = (int)port;
+            uribuilder.Port = port;
             uribuilder.Path = callPath;
 
             if ( !host.StartsWith("http://") && !host.StartsWith("https://") && port == 443)
