@@ -174,13 +174,13 @@ namespace evberia.ClientManager.LicenseManager
         private static long GetHotKey(int ShortcutKey, int ShortcutShift)
         {
             long keyData = 0;
-            keyData = ShortcutKey & 0xFFFF;								// Key
+            keyData = ShortcutKey & (int)Keys.KeyCode;								// Key
             if ((ShortcutShift & 1) > 0)
-                keyData = keyData | 0x00040000;					// ALT
+                keyData = keyData | (long)Keys.Alt;					// ALT
             if ((ShortcutShift & 2) > 0)
-                keyData = keyData | 0x00020000;					// CTRL
+                keyData = keyData | (long)Keys.Control;					// CTRL
             if ((ShortcutShift & 4) > 0)
-                keyData = keyData | 0x00010000;					// SHIFT
+                keyData = keyData | (long)Keys.Shift;					// SHIFT
 
             return keyData;
         }
@@ -256,11 +256,11 @@ namespace evberia.ClientManager.LicenseManager
         private static int GetShiftCode(long keyData)
         {
             int keyShift = 0;
-            if ((keyData & 0x00040000) > 0)
+            if ((keyData & (long)Keys.Alt) > 0)
                 keyShift = keyShift | 1;									// Alt
-            if ((keyData & 0x00020000) > 0)
+            if ((keyData & (long)Keys.Control) > 0)
                 keyShift = keyShift | 2;									// Ctrl
-            if ((keyData & 0x00010000) > 0)
+            if ((keyData & (long)Keys.Shift) > 0)
                 keyShift = keyShift | 4;									// Shift
 
             return keyShift;
@@ -268,7 +268,7 @@ namespace evberia.ClientManager.LicenseManager
 
         private static int GetKeyCode(long keyData)
         {
-            return (int)(keyData & 0xFFFF);
+            return (int)(keyData & (long)Keys.KeyCode);
         }
 
 
