@@ -158,7 +158,7 @@ namespace evberia.ClientManager.UploadMonitor
 			}
 		}
 
-		private void _ZipForge2003_OnFileProgress(object sender, string fileName, double progress, TimeSpan timeElapsed, 
+		private void zf_OnFileProgress(object sender, string fileName, double progress, TimeSpan timeElapsed, 
 			TimeSpan timeLeft, ComponentAce.Compression.Archiver.ProcessOperation operation, 
 			ComponentAce.Compression.Archiver.ProgressPhase progressPhase, ref bool cancel)
 		{
