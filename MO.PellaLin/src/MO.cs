@@ -98,7 +98,7 @@ namespace MO.PellaLin
         public override BaseMediaTypePlayer GetPlayer(MediaObject mediaObject, Control parentControl, Transformer transformer)
         //-------------------------------------------------------------------
         {
-            BaseMediaTypePlayer player = new PelvaliaPlayer();
+            BaseMediaTypePlayer player = new PellaLinPlayer();
             player.Attach(mediaObject, parentControl, transformer);
             return player;         
         }

@@ -15,9 +15,9 @@ namespace MO.PellaLin
 {
 //--------------------------------------------------------------------------
 /// <summary>
-/// PelvaliaPlayer
+/// PellaLinPlayer
 /// </summary>
-public class PelvaliaPlayer : BaseMediaTypePlayer
+public class PellaLinPlayer : BaseMediaTypePlayer
 //--------------------------------------------------------------------------
 {
     //---------------------------------------------------------------------
