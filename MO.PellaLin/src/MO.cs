@@ -405,7 +405,7 @@ namespace MO.PellaLin
         {
             get
             {
-                int sliding = GetProperty(SlideTimeName, (int)SlideTimeDefault);
+                int sliding = GetProperty(SlideTimeName, SlideTimeDefault);
                 if (sliding >= 0)
                     return sliding;
                 return SlideTimeDefault;
@@ -470,7 +470,7 @@ namespace MO.PellaLin
         {
             get
             {
-                int gap = GetProperty(GapName, (int)GapDefault);
+                int gap = GetProperty(GapName, GapDefault);
                 if (gap >= 0)
                     return gap;
                 return GapDefault;
