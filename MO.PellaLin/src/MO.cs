@@ -98,7 +98,7 @@ namespace MO.PellaLin
         public override BaseMediaTypePlayer GetPlayer(MediaObject mediaObject, Control parentControl, Transformer transformer)
         //-------------------------------------------------------------------
         {
-            BaseMediaTypePlayer player = new PelvaliaPlayer();
+            BaseMediaTypePlayer player = new PellaLinPlayer();
             player.Attach(mediaObject, parentControl, transformer);
             return player;         
         }
@@ -405,7 +405,7 @@ namespace MO.PellaLin
         {
             get
             {
-                int sliding = GetProperty(SlideTimeName, (int)SlideTimeDefault);
+                int sliding = GetProperty(SlideTimeName, SlideTimeDefault);
                 if (sliding >= 0)
                     return sliding;
                 return SlideTimeDefault;
@@ -470,7 +470,7 @@ namespace MO.PellaLin
         {
             get
             {
-                int gap = GetProperty(GapName, (int)GapDefault);
+                int gap = GetProperty(GapName, GapDefault);
                 if (gap >= 0)
                     return gap;
                 return GapDefault;
