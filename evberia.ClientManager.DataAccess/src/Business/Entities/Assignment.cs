@@ -75,7 +75,7 @@ namespace evberia.ClientManager.DataAccess.Business.Entities
 
         public bool RunAfterDownload
         {
-            get { return (int)_RunAfterDownload <= 0 ?false: true; }
+            get { return _RunAfterDownload <= 0 ?false: true; }
             set { _RunAfterDownload = value?1: 0; }
         }
 

@@ -80,7 +80,7 @@ namespace evberia.ClientManager.DataAccess.Business.Entities
 
         public bool ForceUpdate
         {
-            get { return ((int)_ForceUpdate > 0) ? true : false; }
+            get { return (_ForceUpdate > 0) ? true : false; }
             set { _ForceUpdate = value ? 1 : 0; }
         }                
 	}

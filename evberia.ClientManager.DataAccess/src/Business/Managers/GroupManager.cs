@@ -56,8 +56,7 @@ namespace evberia.ClientManager.DataAccess.Business.Managers
 
         public ICollection GetGroups(int customerID)
         {
-            ICollection res = DbManager.ExecuteQuery<Group>(DbRequests.CmdGetGroups(customerID));            
-            return res;
+            return DbManager.ExecuteQuery<Group>(DbRequests.CmdGetGroups(customerID));
         }
 
         public Group GetGroup(int groupID)
