@@ -564,12 +564,12 @@ namespace evberia.ClientManager.DataAccess.MsSqlBroker
 
         #region background mode
 
-        internal static IDbCommand CmdUpdateGroupCurrentNextContent(int groupID, DateTime minTimeZone)
+        internal static IDbCommand CmdUpdateGroupCurrentNextContent(int groupID, DateTime minTime)
         {
             SqlCommand cmd = new SqlCommand("dbo.UpdateGroupCurrentNextContent");
             cmd.CommandType = CommandType.StoredProcedure;
             AddInParameter(cmd, ParamGroupId, SqlDbType.Int, groupID);
-            AddInParameter(cmd, "@minTime", SqlDbType.DateTime, minTimeZone);
+            AddInParameter(cmd, "@minTime", SqlDbType.DateTime, minTime);
             return cmd;
         }
 
