@@ -69,7 +69,7 @@ namespace evberia.ClientManager.ContentRepository
 		public void Deserialize(XmlNode node)
 		{
 			UnitName = node.SelectSingleNode(TagNames.UnitName).InnerText;
-            ContentType = (ContentType)XmlSerializer.Helpers.GetNodeValueAsInt(node.SelectSingleNode(TagNames.ContentType), (int)0);
+            ContentType = (ContentType)XmlSerializer.Helpers.GetNodeValueAsInt(node.SelectSingleNode(TagNames.ContentType), 0);
 			Downloaded = XmlSerializer.Helpers.GetNodeValueAsInt(node.SelectSingleNode(TagNames.Downloaded), 0) > 0;
 			BeginDownload = XmlSerializer.Helpers.GetNodeValueAsDateTime(node.SelectSingleNode(TagNames.BeginDownload), BeginDownload);
 			EndDownload = XmlSerializer.Helpers.GetNodeValueAsDateTime(node.SelectSingleNode(TagNames.EndDownload), EndDownload);
