@@ -17,7 +17,7 @@ namespace evberia.ClientManager.ContentRepository
       public static string ContentPackages = "ContentPackages";
     }
 
-    /*Для реализации ICollection*/private ArrayList _InnerDictionary = new ArrayList();
+    /*Для реализации ICollection*/private ArrayList _InnerList = new ArrayList();
     /// <summary>
     /// constructor
     /// </summary>
@@ -29,11 +29,11 @@ namespace evberia.ClientManager.ContentRepository
     /// </summary>
     public int Add(ContentPackage contentPackage)
     {
-      return _InnerDictionary.Add(contentPackage);
+      return _InnerList.Add(contentPackage);
     }
     public void Clear()
     {
-      _InnerDictionary.Clear();
+      _InnerList.Clear();
     }
     /// <summary>
     /// ICollection.Item
@@ -42,28 +42,28 @@ namespace evberia.ClientManager.ContentRepository
     {
       get
       {
-        return ((ContentPackage)_InnerDictionary[index]);
+        return ((ContentPackage)_InnerList[index]);
       }
     }
     public void Remove(string key)
     {
-      _InnerDictionary.Remove(key);
+      _InnerList.Remove(key);
     }
     public void RemoveAt(int index)
     {
-      _InnerDictionary.RemoveAt(index);
+      _InnerList.RemoveAt(index);
     }
     public bool Contains(string key)
     {
-      return _InnerDictionary.Contains(key);
+      return _InnerList.Contains(key);
     }
     public IEnumerator GetEnumerator()
     {
-      return _InnerDictionary.GetEnumerator();
+      return _InnerList.GetEnumerator();
     }	
     public void CopyTo(Array array, int index)
     {
-      _InnerDictionary.CopyTo(array, index);
+      _InnerList.CopyTo(array, index);
     }	
     /// <summary>
     /// Загрузка данных из файла
@@ -96,21 +96,21 @@ namespace evberia.ClientManager.ContentRepository
     {
       get
       {
-        return _InnerDictionary.Count;
+        return _InnerList.Count;
       }
     }
 	bool System.Collections.ICollection.IsSynchronized
 	{
       get
       {
-        return _InnerDictionary.IsSynchronized;
+        return _InnerList.IsSynchronized;
       }
     }
     object System.Collections.ICollection.SyncRoot
     {
       get
       {
-        return _InnerDictionary.SyncRoot;
+        return _InnerList.SyncRoot;
       }
     }
 
