@@ -98,7 +98,7 @@ namespace evberia.ClientManager.ClientEngineNet
             playerManager.Initialize(profile);
 
             screensaverMonitor = new ScreensaverMonitor();
-            screensaverMonitor.Initialize(playerManager, ((IDesktopProtection)((ITerminalProfile)profile).DesktopProtection).DisplayMaintenanceScreenAtStartup != 0); 
+            screensaverMonitor.Initialize(playerManager, profile.DesktopProtection.DisplayMaintenanceScreenAtStartup != 0); 
         }
 
         public void Close( )

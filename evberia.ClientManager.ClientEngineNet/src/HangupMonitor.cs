@@ -99,7 +99,7 @@ namespace evberia.ClientManager.ClientEngineNet
 			}
 
 			UIntPtr result;
-			IntPtr status = SendMessageTimeout(hwnd, (int)WM_NULL, 0, 0, SendMessageTimeoutFlags.SMTO_BLOCK | SendMessageTimeoutFlags.SMTO_ABORTIFHUNG, hangupTimeout, out result);
+			IntPtr status = SendMessageTimeout(hwnd, WM_NULL, 0, 0, SendMessageTimeoutFlags.SMTO_BLOCK | SendMessageTimeoutFlags.SMTO_ABORTIFHUNG, hangupTimeout, out result);
 			if (status == IntPtr.Zero)
 			{
 				hws.hwnd = hwnd;
