@@ -141,8 +141,7 @@ namespace evberia.ClientManager.ClientEngineNet
 			{
 				string contDir = terminalPath;
 				if (contDir == null || contDir == "") contDir = Globals.MakePath(ClientEngine.Profile.DefaultContentDirExpanded, this);
-				string fil = Path.Combine(contDir, Path.GetFileName(keyFile));
-				return fil;
+				return Path.Combine(contDir, Path.GetFileName(keyFile));
 			}
 		}
 
